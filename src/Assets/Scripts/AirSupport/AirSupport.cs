@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class AirSupport : MonoBehaviour
+{
+	void Start ()
+	{
+	
+	}
+	
+	void Update ()
+	{
+	
+	}
+}

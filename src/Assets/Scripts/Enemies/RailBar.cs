@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class RailBar : MonoBehaviour {
+    private void LateUpdate() {
+        transform.rotation = Quaternion.Euler(0.0f, 0.0f, 0);
+    }
+}

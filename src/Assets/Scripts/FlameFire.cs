@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class FlameFire : MonoBehaviour
+{
+    public FlameFire()
+    {
+    }
+}

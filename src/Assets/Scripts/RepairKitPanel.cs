@@ -1,0 +1,61 @@
+using UnityEngine;
+
+public class RepairKitPanel : MonoBehaviour
+{
+    public Game game;
+
+    public AVtk2dButton useBtn;
+
+    public tk2dTextMesh remainingText, timeText;
+
+    public HUD hud;
+
+    public GameObject buyRepairPanel;
+
+    private float time = 5;
+
+    public RepairKitPanel()
+    {
+    }
+
+    private void Start()
+    {
+        useBtn.UIItem.OnClick += UseClick;
+    }
+
+    private void UseClick()
+    {
+        if (Settings.repairKit > 0)
+        {
+            this.gameObject.SetActive(false);
+            game.UseRepairKit();
+            hud.ReshowButtons();
+        }
+        else
+        {
+            time = 5;
+            buyRepairPanel.SetActive(true);
+        }
+    }
+
+    void OnEnable()
+    {
+        remainingText.text = AVLanguageText.GetTranslationWithFormat("remaining", Settings.repairKit);
+        time = 5;
+    }
+
+    private void Update()
+    {
+        if (!buyRepairPanel.activeSelf)
+        {
+            time -= Time.deltaTime;
+
+            timeText.text = string.Empty + ((int)time + 1);
+
+            if (time <= 0)
+            {
+                gameObject.SetActive(false);
+            }
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class Turret6 : Turret
+{
+	
+	public Game game;
+	
+	public GameObject bolt;
+	public GameObject end;
+
+	public override void MyUpdate () {
+		Enemy e = game.GetNearestEnemy();
+		if (e != null)
+		{
+			bolt.SetActive(true);
+			
+			Vector2 ePos = new Vector2(e.center.transform.position.x,e.center.transform.position.y);
+			
+			float angle = (float)AVMathFunctions.AngleBetweenTwoPoints(bolt.transform.position, ePos);
+			bolt.transform.localRotation = Quaternion.Euler(new Vector3(0f,0f,angle));
+			
+			bolt.transform.localScale = new Vector3(1,1,1);
+			float bounds = AVMathFunctions.DistanceBetweenPoints((Vector2)end.transform.position,(Vector2)transform.position);
+			float ePosFloat = AVMathFunctions.DistanceBetweenPoints((Vector2)e.center.transform.position,(Vector2)transform.position);
+			bolt.transform.localScale = new Vector3(ePosFloat/bounds,1,1);
+			
+			e.Shoot(Settings.turretDamage[6][Settings.turretLevel[6]]*Time.deltaTime);
+			
+		}
+		else
+		{
+			bolt.SetActive(false);
+		}
+	}
+}
