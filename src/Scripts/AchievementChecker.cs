@@ -349,7 +349,7 @@ public class AchievementChecker : MonoBehaviour
             ID              = 20,
 			Reward          = 500,
             ShareReward     = 200,
-			IsComplete      = delegate () { for (int i = 0; i < Settings.gunLevel.Length; i ++) { if (Settings.gunLevel[i] != -1) { return (false); } } return (true); },
+			IsComplete      = delegate () { for (int i = 0; i < Settings.gunLevel.Length; i ++) { if (Settings.gunLevel[i] == -1) { return (false); } } return (true); },
 			iOSID			= "ACHIEVEMENT_ID_20",
 			androidID		= "ACHIEVEMENT_ID_20",
             amazonID        = "ACHIEVEMENT_ID_20",

@@ -1,5 +1,11 @@
 using UnityEngine;
 
+[RequireComponent(typeof(tk2dUIItem))]
+public class AVtk2dButton : MonoBehaviour {
+
+	public tk2dUIItem UIItem { get { return GetComponent<tk2dUIItem>(); } }
+}
+
 public class AVtk2dSelectButton : AVtk2dButton {
 
 	public string selectedImage;

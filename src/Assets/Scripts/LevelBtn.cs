@@ -35,6 +35,7 @@ public class LevelBtn : MonoBehaviour
         this.levelNum = levelNum;
         this.menu = menu;
         levelText.text = string.Empty + (levelNum + 1);
+        GetComponent<tk2dUIItem>().OnClick -= MeClick;
         GetComponent<tk2dUIItem>().OnClick += MeClick;
 
         if ((levelNum + 1) % 20 == 0)

@@ -12,6 +12,8 @@ public class RepairKitPanel : MonoBehaviour
 
     public GameObject buyRepairPanel;
 
+    public AVtk2dButton buyYesBtn;
+
     private float time = 5;
 
     public RepairKitPanel()
@@ -21,6 +23,21 @@ public class RepairKitPanel : MonoBehaviour
     private void Start()
     {
         useBtn.UIItem.OnClick += UseClick;
+        buyYesBtn.UIItem.OnClick += BuyClick;
+    }
+
+    private void BuyClick()
+    {
+        if (Settings.exp >= Settings.repairKitCost)
+        {
+            Settings.exp -= Settings.repairKitCost;
+            Settings.repairKit += 1;
+            game.audioController.PlayClip(AudioController.ClipName.buySound);
+        }
+        else
+        {
+            game.menuController.ToIAPS();
+        }
     }
 
     private void UseClick()

@@ -150,7 +150,7 @@ public class ShopPopup : MonoBehaviour {
 				Settings.henchLevel[position] = 0;
 				Settings.exp -= cost;
 				if (position != 0 && position != 1) {
-					Settings.currentAirSupport = position;
+					Settings.currentAirSupport = position - 2;
 				}
 				gameObject.SetActive(false);
 				henchUpgradesTab.SetCurrentSelection(position, henchPanel);

@@ -40,6 +40,7 @@ public class ShopScreen : MonoBehaviour {
 	public GameObject upgradeTutiorial;
 	public GameObject shieldTutiorial;
 	public GameObject buyMG42;
+	public AVtk2dButton buyMG42Btn;
 	
 	public AVtk2dButton topLeft;
 	
@@ -93,6 +94,7 @@ public class ShopScreen : MonoBehaviour {
 		repairKitBtnTxt.text = AVMathFunctions.NumberCoder(Settings.repairKitCost, " ");
 		
 		topLeft.UIItem.OnClick += BuyCoinsBtnClick;
+		buyMG42Btn.UIItem.OnClick += delegate { GunUpgradesBtnClick(7); };
 	}
 	
 	void RepairClick () {

@@ -15,6 +15,7 @@ public class TitleScreen : MonoBehaviour {
 		topGangsterBtn.UIItem.OnClick += GangsterClick;
 		settingsBtn.UIItem.OnClick += SettingsClick;
 		moreBtn.UIItem.OnClick += MoreClick;
+		OnEnable();
 	}
 	
 	void MoreClick () {

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class Turret : MonoBehaviour {
+
+	public abstract void MyUpdate();
+}
