@@ -1,0 +1,20 @@
+using Xunit;
+
+namespace Tests
+{
+	public class StartTests
+	{
+		[Fact]
+		public void StartShowsTheTitleWithMusicAndTheDailyReward()
+		{
+			using (Play p = new Play())
+			{
+				string shown = p.Show();
+				Assert.StartsWith("screens: title dailyReward\n", shown);
+				Assert.Contains("Menu/title/startBtn/label: Start Game", shown);
+				Assert.True(p.scene.menu.audioController.shopBgm.isPlaying);
+				Assert.Contains("[Notifications] at", p.console.ToString());
+			}
+		}
+	}
+}
