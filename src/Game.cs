@@ -521,7 +521,7 @@ public class Game : MonoBehaviour {
         float randVal = Random.Range(0, 1000)/1000f*this.totalProbability;
         float cur = 0;
         int matchingValue = 0;
-        while(matchingValue < EnemyStats.innocentProbability.Length && cur < randVal){
+        while(matchingValue < EnemyStats.innocentProbability.Length && cur <= randVal){
             cur += this.probabilities[EnemyStats.innocentProbability[matchingValue]];
             matchingValue++;
         }

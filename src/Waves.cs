@@ -5,7 +5,7 @@ public class Waves
 {
 	public static int[][][] waves = new int[][][] {
 		// Levels 1-20: ground; boss ArmouredHearse (ground). Level 1 is the tutorial.
-		new[] {new[] {0}, new[] {0, 0}, new[] {0, 0, 0}, new[] {0, 1}},
+		new[] {new[] {0}, new[] {0, 0}, new[] {0, 0, 0}, new[] {0, 1}, new[] {0, 0, 1}},
 		new[] {new[] {0, 1}, new[] {1, 1}, new[] {0, 1}},
 		new[] {new[] {0, 2}, new[] {1, 2}, new[] {2, 2}},
 		new[] {new[] {0, 1, 2}, new[] {0, 1, 2}, new[] {0, 0, 0}},

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 
@@ -99,7 +100,7 @@ namespace Start
 			if (game.gameObject.activeSelf)
 			{
 				text.Append("\nshootables:");
-				foreach (Shootable s in game.GetEnemies())
+				foreach (Shootable s in game.GetEnemies().Union(game.enemies))
 				{
 					Vector3 at = gameCamera.WorldToScreenPoint(s.myCollider.transform.position);
 					float max = s is Enemy ? ((Enemy)s).maxHealth : s is Innocent ? ((Innocent)s).maxHealth : 1;

@@ -310,6 +310,7 @@ namespace Start
 		{
 			SettingsSlider slider = Add<SettingsSlider>(parent, name, 0, y);
 			Collider(slider.gameObject, 4.5f, 0.6f, 0);
+			slider.uiitem = slider.gameObject.AddComponent<tk2dUIItem>();
 			slider.minX = -2;
 			slider.maxX = 2;
 			slider.cam = menuCamera;

@@ -63,7 +63,7 @@ namespace Tests
 		}
 
 		// Plays on as a player would: shoots the first live enemy, reloads an empty gun, touches the unlock circle
-		// away, until done() or the time runs out (in game seconds).
+		// away, drops as the drop hint asks, until done() or the time runs out (in game seconds).
 		public void PlayUntil(Func<bool> done, float seconds = 600)
 		{
 			for (float start = Time.time; !done() && Time.time - start < seconds; )
@@ -74,6 +74,7 @@ namespace Tests
 					Vector3 at = scene.gameCamera.WorldToScreenPoint(Find("Game/unlockCircle/mover").transform.position);
 					Run("touch " + at.x + " " + at.y);
 				}
+				else if (scene.hud.ammoTxt.text.StartsWith("0/") && Shown("Menu/HUD/pressForGrenade")) Run("tap Menu/HUD/dropBtn");
 				else if (scene.hud.ammoTxt.text.StartsWith("0/") && Shown("Menu/HUD/reloadBtn")) Run("tap Menu/HUD/reloadBtn");
 				else if (enemy != null) ShootAt(enemy);
 				else Run("wait 0.1");

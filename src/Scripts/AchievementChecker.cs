@@ -79,7 +79,7 @@ public class AchievementChecker : MonoBehaviour
         if (AVFacebook.Instance.IsLoggedIn())
         {
             lastShare = currentAchievement.ShareReward;
-            AVFacebook.Instance.OpenPostDialog("Mafia Shootout 2", AVLanguageText.GetTranslationWithFormat("post text", currentAchievement.Name));
+            AVFacebook.Instance.OpenPostDialog("Mafia Shootout 2", AVLanguageText.GetTranslationWithFormat("post text", (object) currentAchievement.Name));
             ShowNextAchievement();
         }
         else

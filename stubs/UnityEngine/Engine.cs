@@ -57,20 +57,7 @@ namespace UnityEngine
 			pendingTouches.Clear();
 			pendingKeys.Clear();
 
-			List<Component> list = new List<Component>();
-			foreach (GameObject root in roots.ToArray())
-			{
-				if (root.activeInHierarchy) Collect(root, typeof(Behaviour), list, false);
-			}
-			foreach (Component c in list)
-			{
-				MonoBehaviour m = c as MonoBehaviour;
-				if (m != null && !m.started && Live(m))
-				{
-					m.started = true;
-					Send(m, "Start");
-				}
-			}
+			List<Component> list = StartNew();
 			foreach (Component c in list)
 			{
 				Behaviour b = (Behaviour)c;
@@ -98,6 +85,34 @@ namespace UnityEngine
 			}
 			Input.touches = new Touch[0];
 			Input.down.Clear();
+			// What this frame switched on starts now, before the player's next tap (Unity starts it before input).
+			StartNew();
+		}
+
+		// Start of the active components not started yet (a Start may switch on more: theirs run too); gives them all.
+		static List<Component> StartNew()
+		{
+			List<Component> list = null;
+			for (bool more = true; more; )
+			{
+				more = false;
+				list = new List<Component>();
+				foreach (GameObject root in roots.ToArray())
+				{
+					if (root.activeInHierarchy) Collect(root, typeof(Behaviour), list, false);
+				}
+				foreach (Component c in list)
+				{
+					MonoBehaviour m = c as MonoBehaviour;
+					if (m != null && !m.started && Live(m))
+					{
+						m.started = true;
+						Send(m, "Start");
+						more = true;
+					}
+				}
+			}
+			return list;
 		}
 
 		static bool Live(Behaviour b) { return !b.destroyed && b.enabled && b.gameObject.activeInHierarchy; }

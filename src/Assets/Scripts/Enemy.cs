@@ -122,7 +122,7 @@ public abstract class Enemy : Shootable {
 	}
 
 	public override void UpdateOil() {
-		if(GetRoute() == Route.GROUND && JustOnScreen(cam)) {
+		if(GetRoute() == Route.GROUND && health > 0 && JustOnScreen(cam)) {
 			stopped = false;
 			
 			transform.localPosition = new Vector3(transform.localPosition.x - (Time.deltaTime * 0.9f) - (speed * Time.deltaTime),

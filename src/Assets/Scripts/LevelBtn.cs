@@ -21,6 +21,7 @@ public class LevelBtn : MonoBehaviour
 
     public void SetMenuController(MenuController menu, int levelNum)
     {
+        this.levelNum = levelNum;
         fbImage.SetActive(false);
 
         if (AVFacebook.Instance.IsLoggedIn())
@@ -32,7 +33,6 @@ public class LevelBtn : MonoBehaviour
             fbImage.SetActive(false);
         }
 
-        this.levelNum = levelNum;
         this.menu = menu;
         levelText.text = string.Empty + (levelNum + 1);
         GetComponent<tk2dUIItem>().OnClick -= MeClick;

@@ -285,7 +285,7 @@ public class HUD : MonoBehaviour {
 	}
 	IEnumerator DelayTextShowing(GameObject text){
 		yield return new WaitForSeconds (1);
-		if (!hidShootTutorial) {
+		if (!hidShootTutorial || text != tapToShoot) {
 			text.SetActive (true);
 		}
 	}

@@ -21,6 +21,7 @@ public class PurchaseScreen : MonoBehaviour
 		restoreBtn.UIItem.OnClick+=RestoreClick;
 		backBtn.UIItem.OnClick+=BackClick;
 		video.UIItem.OnClick+=VideoClick;
+		bundle.UIItem.OnClick+=BundleClick;
 		AVAdMobManager.Instance.OnNoVideo+=NoVideo;
 		
 

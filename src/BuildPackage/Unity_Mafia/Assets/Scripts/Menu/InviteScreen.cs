@@ -61,6 +61,7 @@ public class InviteScreen : MonoBehaviour
         foreach (AVFacebookUser friend in AVFacebook.Instance.GetCachedFriends())
         {
             FacebookInviteSelector s = (FacebookInviteSelector)Object.Instantiate(selectorTemplate);
+            s.name = "friend" + (selectors.Count + 1);
             s.transform.parent = list.transform;
             s.transform.localPosition = new Vector3(0, -0.5f * selectors.Count, 0);
             s.SetUp(rightAnchor, friend);
