@@ -17,8 +17,8 @@ public class iTween : MonoBehaviour
 
 	static void Launch(GameObject target, int kind, Hashtable args)
 	{
-		foreach (iTween old in target.GetComponentsInChildren<iTween>())
-			if (old.gameObject == target && old.kind == kind)
+		foreach (iTween old in target.GetComponents<iTween>())
+			if (old.kind == kind)
 			{
 				old.enabled = false;
 				Destroy(old);

@@ -1,5 +1,7 @@
 using UnityEngine;
 
+// The machine gun: aims at the nearest enemy and hits it every interval. The cannon, flame thrower and big machine gun
+// (Turret2–Turret4) fire the same way from their own rows of the tables.
 public class Turret1 : Turret {
 
 	public Game game;
@@ -9,6 +11,13 @@ public class Turret1 : Turret {
 	public tk2dSpriteAnimator boom;
 	
 	private float toNextShot;
+	
+	protected virtual int Position { get { return 1; } }
+	
+	protected virtual float[] Intervals { get { return Settings.turret1Interval; } }
+	
+	protected virtual void Fired () {
+	}
 	
 	public override void MyUpdate () {
 		toNextShot -= Time.deltaTime;
@@ -23,10 +32,11 @@ public class Turret1 : Turret {
 			
 			if (toNextShot < 0f)
 			{
-				e.Shoot(Settings.turretDamage[1][Settings.turretLevel[1]]);
+				e.Shoot(Settings.turretDamage[Position][Settings.turretLevel[Position]]);
 				boom.gameObject.SetActive(true);
 				boom.Play();
-				toNextShot = Settings.turret1Interval[Settings.turretLevel[1]];
+				Fired();
+				toNextShot = Intervals[Settings.turretLevel[Position]];
 			}
 		}
 	}

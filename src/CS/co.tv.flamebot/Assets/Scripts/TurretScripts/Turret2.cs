@@ -1,33 +1,6 @@
-using UnityEngine;
+public class Turret2 : Turret1 {
 
-public class Turret2 : Turret {
-
-	public Game game;
+	protected override int Position { get { return 2; } }
 	
-	public GameObject body;
-	
-	public tk2dSpriteAnimator boom;
-	
-	private float toNextShot;
-	
-	public override void MyUpdate () {
-		toNextShot -= Time.deltaTime;
-		
-		Enemy e = game.GetNearestEnemy();
-		if (e != null)
-		{
-			Vector2 ePos = new Vector2(e.GetXInSeconds(0),e.center.transform.position.y);
-			
-			float angle = (float)AVMathFunctions.AngleBetweenTwoPoints(body.transform.position, ePos);
-			body.transform.localRotation = Quaternion.Euler(new Vector3(0f,0f,angle));
-			
-			if (toNextShot < 0f)
-			{
-				e.Shoot(Settings.turretDamage[2][Settings.turretLevel[2]]);
-				boom.gameObject.SetActive(true);
-				boom.Play();
-				toNextShot = Settings.turret2Interval[Settings.turretLevel[2]];
-			}
-		}
-	}
+	protected override float[] Intervals { get { return Settings.turret2Interval; } }
 }

@@ -1,36 +1,12 @@
-using UnityEngine;
+public class Turret3 : Turret1 {
 
-public class Turret3 : Turret {
-
-	public Game game;
-	
-	public GameObject body;
-	
-	public tk2dSpriteAnimator boom;
-	
 	public AudioController audioController;
 	
-	private float toNextShot;
+	protected override int Position { get { return 3; } }
 	
-	public override void MyUpdate () {
-		toNextShot -= Time.deltaTime;
-		
-		Enemy e = game.GetNearestEnemy();
-		if (e != null)
-		{
-			Vector2 ePos = new Vector2(e.GetXInSeconds(0),e.center.transform.position.y);
-			
-			float angle = (float)AVMathFunctions.AngleBetweenTwoPoints(body.transform.position, ePos);
-			body.transform.localRotation = Quaternion.Euler(new Vector3(0f,0f,angle));
-			
-			if (toNextShot < 0f)
-			{
-				e.Shoot(Settings.turretDamage[3][Settings.turretLevel[3]]);
-				boom.gameObject.SetActive(true);
-				boom.Play();
-				audioController.PlayClip(AudioController.ClipName.flameThrower);
-				toNextShot = Settings.turret3Interval[Settings.turretLevel[3]];
-			}
-		}
+	protected override float[] Intervals { get { return Settings.turret3Interval; } }
+	
+	protected override void Fired () {
+		audioController.PlayClip(AudioController.ClipName.flameThrower);
 	}
 }
