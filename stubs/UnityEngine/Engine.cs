@@ -23,7 +23,6 @@ namespace UnityEngine
 		public static readonly List<string> Errors = new List<string>();
 		public static bool QuitRequested { get; internal set; }
 		public static bool Verbose;
-		public static IList<GameObject> Roots { get { return roots.AsReadOnly(); } }
 
 		// Removes the whole scene and starts time again.
 		public static void Reset()
@@ -350,7 +349,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
 		public static void DeleteAll() { values.Clear(); }
 		public static void SetString(string key, string value) { values[key] = value; }
 		public static string GetString(string key, string defaultValue = "") { return values.ContainsKey(key) ? values[key] : defaultValue; }
