@@ -22,7 +22,6 @@ namespace Tests
 			return p;
 		}
 
-		static string Text(Play p, string path) { return p.Find(path).GetComponent<tk2dTextMesh>().text; }
 
 		static int Count(Play p, string line) { return p.console.ToString().Split('\n').Count(l => l.StartsWith(line)); }
 
@@ -43,8 +42,8 @@ namespace Tests
 				});
 				// The support wave (2 enemies) came again and again until the boss died, which paid its 1000.
 				Assert.Equal(2, supportSeen);
-				Assert.True(int.Parse(Text(p, "Menu/levelComplete/kills")) > 5);
-				Assert.True(int.Parse(Text(p, "Menu/levelComplete/money").Replace(" ", "")) > 1000);
+				Assert.True(int.Parse(p.Text("Menu/levelComplete/kills")) > 5);
+				Assert.True(int.Parse(p.Text("Menu/levelComplete/money").Replace(" ", "")) > 1000);
 				Assert.Equal(2, Settings.record[19]);
 			}
 		}
@@ -71,7 +70,7 @@ namespace Tests
 			Settings.health = 30;
 			p.StartLevel(2);
 			for (int i = 0; i < 100 && !p.Shown("Menu/HUD/repairScreen"); i++) p.Run("wait 0.5");
-			Assert.Equal("0", Text(p, "Menu/HUD/healthTxt"));
+			Assert.Equal("0", p.Text("Menu/HUD/healthTxt"));
 		}
 
 		[Fact]
@@ -84,13 +83,13 @@ namespace Tests
 				Assert.True(p.Shown("Menu/HUD/repairScreen/buyRepairPanel"));
 				// The countdown waits while the buy panel is open, and goes on once it is declined.
 				p.Run("wait 6", "tap Menu/HUD/repairScreen/buyRepairPanel/no");
-				Assert.Equal("5", Text(p, "Menu/HUD/repairScreen/timeText"));
+				Assert.Equal("5", p.Text("Menu/HUD/repairScreen/timeText"));
 				p.Run("wait 5.2");
 				Assert.False(p.Shown("Menu/HUD/repairScreen"));
 				Assert.True(p.Shown("Game"));
 				p.Run("wait 3.2");
 				Assert.Equal("screens: levelFailed", p.Show().Split('\n')[0]);
-				Assert.Equal(new[] { "0", "0%", "0", "0" }, new[] { "kills", "accuracy", "money", "xp" }.Select(t => Text(p, "Menu/levelFailed/" + t)));
+				Assert.Equal(new[] { "0", "0%", "0", "0" }, new[] { "kills", "accuracy", "money", "xp" }.Select(t => p.Text("Menu/levelFailed/" + t)));
 				Assert.Equal(1, Settings.deaths);
 				p.Run("tap Menu/levelFailed/continueBtn");
 				Assert.True(p.Shown("Menu/shop"));
@@ -135,16 +134,16 @@ namespace Tests
 				int rewards = 0;
 				while (p.Shown("Menu/achievements/achievementPopup"))
 				{
-					string title = Text(p, "Menu/achievements/achievementPopup/title");
+					string title = p.Text("Menu/achievements/achievementPopup/title");
 					shown += title + " ";
-					rewards += int.Parse(Text(p, "Menu/achievements/achievementPopup/reward"));
+					rewards += int.Parse(p.Text("Menu/achievements/achievementPopup/reward"));
 					if (title != "Killer") p.Run("tap Menu/achievements/achievementPopup/dismissBtn");
 					else
 					{
-						Assert.Equal("Kill 100 enemies", Text(p, "Menu/achievements/achievementPopup/description"));
+						Assert.Equal("Kill 100 enemies", p.Text("Menu/achievements/achievementPopup/description"));
 						p.Run("tap Menu/achievements/achievementPopup/fbBtn");
 						Assert.Equal(1, Count(p, "[Facebook] log in"));
-						Assert.Equal(title, Text(p, "Menu/achievements/achievementPopup/title"));
+						Assert.Equal(title, p.Text("Menu/achievements/achievementPopup/title"));
 						p.Run("tap Menu/achievements/achievementPopup/fbBtn");
 						Assert.Equal(1, Count(p, "[Facebook] post: Mafia Shootout 2 - I unlocked the Killer achievement"));
 					}
@@ -166,7 +165,7 @@ namespace Tests
 				Settings.money = 400;
 				p.Run("tap Menu/title/startBtn", "tap Menu/map/unlockJEEP1", "tap Menu/shop/gunUpgradesBtn",
 					"tap Menu/shop/gunTab/gun2", "tap Menu/shop/gunTab/buyBtn");
-				Assert.Equal("Gun Nut", Text(p, "Menu/achievements/achievementPopup/title"));
+				Assert.Equal("Gun Nut", p.Text("Menu/achievements/achievementPopup/title"));
 				Assert.Equal(500, (int)Settings.exp);
 				// Too little money for the upgrade: the purchase screen, and the achievements checked again.
 				p.Run("tap Menu/achievements/achievementPopup/dismissBtn", "tap Menu/shop/gunTab/buyBtn");

@@ -39,7 +39,6 @@ namespace Tests
 
 		static List<Enemy> Enemies(Play p) { return p.scene.game.GetEnemies().OfType<Enemy>().ToList(); }
 
-		static string Text(Play p, string path) { return p.Find(path).GetComponent<tk2dTextMesh>().text; }
 
 		// Plays on without a touch; each loss of an enemy's health, with its time.
 		static List<(float time, float damage)> Hits(Play p, float seconds)
@@ -72,14 +71,14 @@ namespace Tests
 			using (Play p = Veteran())
 			{
 				Buy(p, "dropItemsBtn", "dropTab/drop" + panel);
-				Assert.Equal("x1", Text(p, "Menu/shop/dropTab/amountText"));
+				Assert.Equal("x1", p.Text("Menu/shop/dropTab/amountText"));
 				PlayLevel2(p);
 				p.Run("wait 2");
 				Enemy first = Enemies(p)[0];
 				float x = first.transform.position.x;
 				p.Run("tap Menu/HUD/dropBtn");
 				Assert.True(p.Shown("Game/" + item));
-				Assert.Equal("0", Text(p, "Menu/HUD/dropAmountText"));
+				Assert.Equal("0", p.Text("Menu/HUD/dropAmountText"));
 				if (item == "barrels")
 				{
 					// Shown to shoot; the one nearer the first enemy is shot.
@@ -90,9 +89,9 @@ namespace Tests
 				if (effect == "spared")
 				{
 					p.Run("wait 9.5");
-					Assert.Equal("5 000", Text(p, "Menu/HUD/healthTxt"));
+					Assert.Equal("5 000", p.Text("Menu/HUD/healthTxt"));
 					p.Run("wait 1.5");
-					Assert.NotEqual("5 000", Text(p, "Menu/HUD/healthTxt"));
+					Assert.NotEqual("5 000", p.Text("Menu/HUD/healthTxt"));
 				}
 				if (effect == "hurt") Assert.NotEmpty(Hits(p, 1.5f));
 				if (effect == "pushed back")
@@ -112,9 +111,9 @@ namespace Tests
 				p.Run("tap Menu/shop/dropTab/buyBtn");
 				PlayLevel2(p);
 				p.Run("wait 2", "tap Menu/HUD/dropBtn", "tap Menu/HUD/dropBtn");
-				Assert.Equal("1", Text(p, "Menu/HUD/dropAmountText"));
+				Assert.Equal("1", p.Text("Menu/HUD/dropAmountText"));
 				p.Run("wait 1.5", "tap Menu/HUD/dropBtn", "wait 1.5", "tap Menu/HUD/dropBtn");
-				Assert.Equal("0", Text(p, "Menu/HUD/dropAmountText"));
+				Assert.Equal("0", p.Text("Menu/HUD/dropAmountText"));
 				Assert.False(p.Shown("Game/grenade"));
 			}
 		}
@@ -196,9 +195,9 @@ namespace Tests
 				Buy(p, "henchmenBtn", "henchTab/hench1");
 				Buy(p, "henchmenBtn", "henchTab/hench2");
 				Buy(p, "jeepUpgradesBtn", "jeepTab/jeep1");
-				Assert.Equal("6 000 / 6 000", Text(p, "Menu/shop/healthTxt"));
+				Assert.Equal("6 000 / 6 000", p.Text("Menu/shop/healthTxt"));
 				PlayLevel2(p);
-				Assert.Equal("6 000", Text(p, "Menu/HUD/healthTxt"));
+				Assert.Equal("6 000", p.Text("Menu/HUD/healthTxt"));
 				Assert.True(p.Shown("Game/truck/shield1"));
 				List<float> damages = Hits(p, 3).Select(h => h.damage).ToList();
 				Assert.Contains(Settings.henchDamage[0][0], damages);
@@ -233,14 +232,14 @@ namespace Tests
 			using (Play p = Veteran())
 			{
 				p.Run("tap Menu/map/level2", "wait 5");
-				Assert.NotEqual("5 000", Text(p, "Menu/HUD/healthTxt"));
+				Assert.NotEqual("5 000", p.Text("Menu/HUD/healthTxt"));
 				p.Run("escape", "tap Menu/HUD/pauseScreen/quitBtn");
 				Assert.StartsWith("screens: map\n", p.Show());
 				Assert.Empty(p.scene.game.enemies);
 				Assert.Empty(p.scene.game.innocents);
 				Assert.True(p.scene.menu.audioController.shopBgm.isPlaying);
 				p.Run("tap Menu/map/level2", "wait 1");
-				Assert.Equal("5 000", Text(p, "Menu/HUD/healthTxt"));
+				Assert.Equal("5 000", p.Text("Menu/HUD/healthTxt"));
 				Assert.False(p.Shown("Menu/HUD/pauseScreen"));
 				Enemy first = Enemies(p)[0];
 				float x = first.transform.position.x;

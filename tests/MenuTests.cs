@@ -20,7 +20,6 @@ namespace Tests
 			return p;
 		}
 
-		static string Text(Play p, string path) { return p.Find(path).GetComponent<tk2dTextMesh>().text; }
 
 		static void LogOut()
 		{
@@ -32,25 +31,25 @@ namespace Tests
 		{
 			using (Play p = OpenShop())
 			{
-				Assert.Equal("M3", Text(p, Shop + "gunTab/title"));
-				Assert.Equal("DPS: 26", Text(p, Shop + "gunTab/damage"));
-				Assert.Equal("Clip size: 8", Text(p, Shop + "gunTab/fireRate"));
+				Assert.Equal("M3", p.Text(Shop + "gunTab/title"));
+				Assert.Equal("DPS: 26", p.Text(Shop + "gunTab/damage"));
+				Assert.Equal("Clip size: 8", p.Text(Shop + "gunTab/fireRate"));
 				int money = Settings.money;
 				p.Run("tap " + Shop + "gunTab/buyBtn");
 				Assert.Equal(money - Settings.gunCost[0][1], Settings.money);
 				Assert.Equal(1, Settings.gunLevel[0]);
-				Assert.Equal(Settings.gunCost[0][2].ToString(), Text(p, Shop + "gunTab/gun1/costText"));
+				Assert.Equal(Settings.gunCost[0][2].ToString(), p.Text(Shop + "gunTab/gun1/costText"));
 
 				string[][] tabs = { new[] { "jeepUpgradesBtn", "jeepTab/title", "Shield" }, new[] { "henchmenBtn", "henchTab/title", "Defender 1" },
 					new[] { "dropItemsBtn", "dropTab/nameText", "Grenades" } };
 				foreach (string[] tab in tabs)
 				{
 					p.Run("tap " + Shop + tab[0]);
-					Assert.Equal(tab[2], Text(p, Shop + tab[1]));
+					Assert.Equal(tab[2], p.Text(Shop + tab[1]));
 				}
 				p.Run("tap " + Shop + "dropTab/drop2");
-				Assert.Equal("Oil", Text(p, Shop + "dropTab/nameText"));
-				Assert.EndsWith(" " + Settings.dropTime[1][0], Text(p, Shop + "dropTab/detailText"));
+				Assert.Equal("Oil", p.Text(Shop + "dropTab/nameText"));
+				Assert.EndsWith(" " + Settings.dropTime[1][0], p.Text(Shop + "dropTab/detailText"));
 
 				Settings.health = 1000;
 				Settings.exp = Settings.repairKitCost;
@@ -58,7 +57,7 @@ namespace Tests
 				p.Run("tap " + Shop + "repairBtn", "tap " + Shop + "repairKitBtn");
 				Assert.Equal(1000 + Settings.repairAmount, Settings.health);
 				Assert.Equal(money - Settings.repairCost, Settings.money);
-				Assert.Equal("1", Text(p, Shop + "repairText"));
+				Assert.Equal("1", p.Text(Shop + "repairText"));
 				Assert.Equal(0, Settings.exp);
 				p.Run("tap " + Shop + "repairKitBtn");
 				Assert.True(p.Shown("Menu/purchase"));
@@ -92,7 +91,7 @@ namespace Tests
 			{
 				p.Run("tap " + Shop + tabBtn, "tap " + Shop + tab + "Tab/" + tab + "1");
 				int level = Level(tab, 0), count = Settings.dropCount[0];
-				Settings.money = int.Parse(Text(p, Shop + tab + "Tab/" + tab + "1/costText"));
+				Settings.money = int.Parse(p.Text(Shop + tab + "Tab/" + tab + "1/costText"));
 				p.Run("tap " + Shop + tab + "Tab/buyBtn");
 				Assert.Equal(0, Settings.money);
 				if (tab == "drop") Assert.Equal(count + 1, Settings.dropCount[0]);
@@ -119,9 +118,9 @@ namespace Tests
 			{
 				string item = Shop + tab + "Tab/" + tab + panel;
 				p.Run("tap " + Shop + tabBtn, "tap " + item, "tap " + Shop + tab + "Tab/buyBtn");
-				Assert.Equal(offer, Text(p, Shop + "popup/contentText"));
-				int xp = int.Parse(Text(p, Shop + "popup/xpCost"));
-				Assert.Equal(Text(p, item + "/costText"), xp.ToString());
+				Assert.Equal(offer, p.Text(Shop + "popup/contentText"));
+				int xp = int.Parse(p.Text(Shop + "popup/xpCost"));
+				Assert.Equal(p.Text(item + "/costText"), xp.ToString());
 
 				p.Run("tap " + Shop + "popup/buyNow");
 				Assert.True(p.Shown("Menu/purchase"));
@@ -236,9 +235,9 @@ namespace Tests
 			using (Play p = new Play())
 			{
 				p.Run("tap Menu/dailyReward/claimBtn", "tap Menu/title/settingsBtn", "tap Menu/settings/langRight");
-				Assert.Equal("Portugues", Text(p, "Menu/settings/langText"));
-				Assert.Equal("Voltar", Text(p, "Menu/settings/backBtn/label"));
-				Assert.Equal("Opcoes", Text(p, "Menu/settings/label"));
+				Assert.Equal("Portugues", p.Text("Menu/settings/langText"));
+				Assert.Equal("Voltar", p.Text("Menu/settings/backBtn/label"));
+				Assert.Equal("Opcoes", p.Text("Menu/settings/label"));
 
 				// The sliders run from pixel 440 to 840.
 				p.Run("touch 600 210", "touch 680 110");
@@ -252,10 +251,10 @@ namespace Tests
 				p.Run("tap Menu/settings/privacyBtn", "tap Menu/settings/backBtn");
 				Assert.Contains("[Browser] open https://", p.console.ToString());
 				Assert.StartsWith("screens: title\n", p.Show());
-				Assert.Equal("Iniciar Jogo", Text(p, "Menu/title/startBtn/label"));
+				Assert.Equal("Iniciar Jogo", p.Text("Menu/title/startBtn/label"));
 
 				p.Restart();
-				Assert.Equal("Iniciar Jogo", Text(p, "Menu/title/startBtn/label"));
+				Assert.Equal("Iniciar Jogo", p.Text("Menu/title/startBtn/label"));
 				p.Run("tap Menu/title/settingsBtn");
 				Assert.Equal(0, p.scene.menu.settingsScreen.sfxVolume.Value);
 				Assert.Equal(0.5f, p.scene.menu.audioController.shopBgm.volume);
@@ -292,13 +291,13 @@ namespace Tests
 				{
 					Achievement a = AchievementChecker.achievements[i];
 					string panel = "Menu/glory/achievement" + (i + 1);
-					Assert.Equal(AVLanguageText.GetTranslation("achname" + a.ID), Text(p, panel + "/title"));
+					Assert.Equal(AVLanguageText.GetTranslation("achname" + a.ID), p.Text(panel + "/title"));
 					Assert.Equal(Settings.achievementCompleted[a.ID], p.Shown(panel + "/completed"));
 				}
 				Assert.True(p.Shown("Menu/glory/achievement19/completed"));
 				Assert.True(Settings.totalEnemyKills > 0);
-				Assert.Equal(Settings.totalEnemyKills.ToString(), Text(p, "Menu/glory/totalEnemyKills"));
-				Assert.Equal((int)((float)Settings.bulletsHit / Settings.bulletsFired * 100) + "%", Text(p, "Menu/glory/accuracy"));
+				Assert.Equal(Settings.totalEnemyKills.ToString(), p.Text("Menu/glory/totalEnemyKills"));
+				Assert.Equal((int)((float)Settings.bulletsHit / Settings.bulletsFired * 100) + "%", p.Text("Menu/glory/accuracy"));
 				p.Run("tap Menu/glory/backBtn");
 				Assert.StartsWith("screens: title\n", p.Show());
 				p.Run("tap Menu/title/gloryBtn", "escape");
@@ -315,11 +314,11 @@ namespace Tests
 				p.Run("tap Menu/dailyReward/claimBtn", "tap Menu/title/topGangsterBtn");
 				Assert.True(AVFacebook.Instance.IsLoggedIn());
 				Assert.Equal(20, p.scene.menu.inviteScreen.rows.Length);
-				Assert.Equal("20", Text(p, "Menu/invite/row20/positionTxt"));
+				Assert.Equal("20", p.Text("Menu/invite/row20/positionTxt"));
 				int money = Settings.money;
 				p.Run("tap Menu/invite/row1/claimBtn");
 				Assert.Equal(money + 400, Settings.money);
-				Assert.Equal("Anna Rossi", Text(p, "Menu/invite/row1/nameTxt"));
+				Assert.Equal("Anna Rossi", p.Text("Menu/invite/row1/nameTxt"));
 				Assert.StartsWith("no button", p.Run("tap Menu/invite/row1/claimBtn"));
 				p.Run("tap Menu/invite/backBtn", "tap Menu/title/topGangsterBtn");
 				Assert.False(p.Shown("Menu/invite/row1/claimBtn"));
@@ -363,7 +362,7 @@ namespace Tests
 				Assert.True(AVLanguageText.SetLanguage("Portugese"));
 				Assert.Equal("Voltar", AVLanguageText.GetTranslation(AVLanguageText.eText.BACK));
 				Assert.Equal("3 kits de reparo restantes", AVLanguageText.GetTranslationWithFormat("remaining", 3));
-				Assert.Equal("Iniciar Jogo", Text(p, "Menu/title/startBtn/label"));
+				Assert.Equal("Iniciar Jogo", p.Text("Menu/title/startBtn/label"));
 			}
 		}
 	}

@@ -42,6 +42,8 @@ namespace Tests
 
 		public GameObject Find(string path) { return scene.Find(path); }
 
+		public string Text(string path) { return Find(path).GetComponent<tk2dTextMesh>().text; }
+
 		public bool Shown(string path)
 		{
 			GameObject go = scene.Find(path);
