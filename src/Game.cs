@@ -23,8 +23,12 @@ public class Game : MonoBehaviour {
         }
         innocents.Clear();
         for(int i = enemies.Count-1; i >= 0; i--){
-            Destroy(enemies[i].gameObject);
+            if(!(enemies[i] is Box || enemies[i] is ExplosiveBarrel)){
+                Destroy(enemies[i].gameObject);
+            }
         }
+        boxDrop.SetActive(false);
+        dropItem[2].gameObject.SetActive(false);
         if(boss != null){
             Destroy(boss.gameObject);
         }

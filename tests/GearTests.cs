@@ -231,8 +231,10 @@ namespace Tests
 		{
 			using (Play p = Veteran())
 			{
+				UnityEngine.Random.seed = 1;
 				p.Run("tap Menu/map/level2", "wait 5");
 				Assert.NotEqual("5 000", p.Text("Menu/HUD/healthTxt"));
+				p.PlayUntil(() => p.Shown("Game/boxDrop"));
 				p.Run("escape", "tap Menu/HUD/pauseScreen/quitBtn");
 				Assert.StartsWith("screens: map\n", p.Show());
 				Assert.Empty(p.scene.game.enemies);
@@ -245,6 +247,12 @@ namespace Tests
 				float x = first.transform.position.x;
 				p.Run("wait 0.5");
 				Assert.True(first.transform.position.x > x);
+				Assert.DoesNotContain(p.scene.game.enemies, s => s is Box);
+				p.PlayUntil(() => p.Shown("Game/boxDrop"));
+				p.Run("wait 0.5");
+				p.ShootAt(p.scene.game.GetEnemies().OfType<Box>().Single());
+				Assert.False(p.Shown("Game/boxDrop/box"));
+				p.WinLevel();
 			}
 		}
 	}
