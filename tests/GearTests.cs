@@ -226,6 +226,25 @@ namespace Tests
 			}
 		}
 
+		// Issue 15: Air Support 4's bomb and a reload started before the pause wait it out.
+		[Fact]
+		public void PauseHoldsTheAirBombAndTheReloadUntilResumed()
+		{
+			using (Play p = Veteran())
+			{
+				Buy(p, "henchmenBtn", "henchTab/hench7");
+				PlayLevel2(p);
+				p.Run("wait 1", "tap Menu/HUD/airBtn", "touch 640 600", "wait 0.2", "tap Menu/HUD/reloadBtn", "tap Menu/HUD/pauseBtn");
+				string shootables = p.Show().Split("shootables:")[1];
+				p.Run("wait 3");
+				Assert.Equal(shootables, p.Show().Split("shootables:")[1]);
+				p.Run("tap Menu/HUD/pauseScreen/resumeBtn");
+				Assert.True(p.scene.game.gun.IsReloading() && p.Shown("Menu/HUD/reloadBar"));
+				Assert.NotEmpty(Hits(p, 1));
+				Assert.False(p.scene.game.gun.IsReloading() || p.Shown("Menu/HUD/reloadBar"));
+			}
+		}
+
 		[Fact]
 		public void QuitFromPauseClearsTheLevelAndOpensTheMap()
 		{

@@ -14,7 +14,7 @@ public class Air4 : AirSupport
 	
 	void Update()
 	{
-		if(falling)
+		if(falling && !Game.IsPaused())
 		{
 			if(transform.localPosition.y > -3.9f-.7f)
 			{

@@ -139,7 +139,13 @@ public class Gun : MonoBehaviour {
 	}
 
 	IEnumerator RepositionGun(){
-		yield return new WaitForSeconds(Settings.gunReload [Settings.currentGun] [Settings.gunLevel [Settings.currentGun]] / 2000f);
+		float time = 0;
+		while (time < GetReloadTime()) {
+			yield return new WaitForEndOfFrame ();
+			if (!Game.IsPaused ()) {
+				time += Time.deltaTime;
+			}
+		}
 		Hashtable tweenHash = new Hashtable();
 
 		tweenHash.Add("x", startPos.x);
