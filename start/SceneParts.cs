@@ -94,7 +94,7 @@ namespace Start
 			shop.tabDropItems = drops.gameObject;
 			guns.currentPanel = Many<GunPanel>(guns.transform, "gun", Settings.gunLevel.Length, (p, i) => p.position = Panel(p, i))[0];
 			jeep.currentPanel = Many<JeepPanel>(jeep.transform, "jeep", Settings.turretLevel.Length, (p, i) => p.position = Panel(p, i))[0];
-			Many<HenchmenPanel>(hench.transform, "hench", Settings.henchLevel.Length, (p, i) => p.position = Panel(p, i));
+			hench.currentPanel = Many<HenchmenPanel>(hench.transform, "hench", Settings.henchLevel.Length, (p, i) => p.position = Panel(p, i))[0];
 			drops.currentPanel = Many<DropItemsPanel>(drops.transform, "drop", Settings.dropLevel.Length, (p, i) => p.position = Panel(p, i))[0];
 			guns.upgradeTutorial = shop.upgradeTutiorial = Child(s, "upgradeTutiorial");
 			jeep.tutorial = shop.shieldTutiorial = Child(s, "shieldTutiorial");

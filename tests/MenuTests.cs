@@ -78,7 +78,7 @@ namespace Tests
 			}
 		}
 
-		// Each tab's buy: money pays for the selected item; with too little the purchase screen opens.
+		// Each tab's buy, as it opens: money pays for its first item; with too little the purchase screen opens.
 		[Theory]
 		[InlineData("gunUpgradesBtn", "gun")]
 		[InlineData("jeepUpgradesBtn", "jeep")]
@@ -89,7 +89,7 @@ namespace Tests
 			// Levels 1-4 done: the shield and the first defender are open.
 			using (Play p = OpenShop(() => { for (int i = 0; i < 4; i++) Settings.record[i] = 1; }))
 			{
-				p.Run("tap " + Shop + tabBtn, "tap " + Shop + tab + "Tab/" + tab + "1");
+				p.Run("tap " + Shop + tabBtn);
 				int level = Level(tab, 0), count = Settings.dropCount[0];
 				Settings.money = int.Parse(p.Text(Shop + tab + "Tab/" + tab + "1/costText"));
 				p.Run("tap " + Shop + tab + "Tab/buyBtn");
@@ -103,7 +103,7 @@ namespace Tests
 			}
 		}
 
-		// A locked item: its popup names the level that opens it or offers the XP unlock; too little XP opens the purchase
+		// A locked item, selected before switching tabs: its popup names the level that opens it or offers the XP unlock; too little XP opens the purchase
 		// screen; enough unlocks and selects it.
 		[Theory]
 		[InlineData("gunUpgradesBtn", "gun", 2, "Unlocks at level 3")]
@@ -117,7 +117,7 @@ namespace Tests
 			using (Play p = OpenShop())
 			{
 				string item = Shop + tab + "Tab/" + tab + panel;
-				p.Run("tap " + Shop + tabBtn, "tap " + item, "tap " + Shop + tab + "Tab/buyBtn");
+				p.Run("tap " + Shop + tabBtn, "tap " + item, "tap " + Shop + "gunUpgradesBtn", "tap " + Shop + tabBtn, "tap " + Shop + tab + "Tab/buyBtn");
 				Assert.Equal(offer, p.Text(Shop + "popup/contentText"));
 				int xp = int.Parse(p.Text(Shop + "popup/xpCost"));
 				Assert.Equal(p.Text(item + "/costText"), xp.ToString());

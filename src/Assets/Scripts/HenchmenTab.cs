@@ -15,7 +15,7 @@ public class HenchmenTab : MonoBehaviour
 
     private int position = 0;
 
-    private HenchmenPanel currentPanel;
+    public HenchmenPanel currentPanel;
 
     public AVtk2dButton buyBtn;
     public GameObject currentIcon;

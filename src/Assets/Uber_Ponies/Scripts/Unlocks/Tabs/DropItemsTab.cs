@@ -40,7 +40,6 @@ public class DropItemsTab : MonoBehaviour {
 	void OnEnable()
 	{
 		UpdateInfo();
-		position = Settings.currentDropItem;
 	}
 	
 	private void UpgradeClick() {
