@@ -198,11 +198,21 @@ namespace Tests
 				p.Run("tap " + Shop + "buyCoinsBtn", "tap Menu/purchase/restoreBtn");
 				Assert.True(p.Shown("Menu/restoreComplete"));
 				Assert.Contains("[Billing] restore purchases: nothing found", p.console.ToString());
-				p.Run("tap Menu/restoreComplete/ok", "tap Menu/purchase/bundle");
+				p.Run("tap Menu/restoreComplete/ok");
 				Assert.False(p.Shown("Menu/restoreComplete"));
-				Assert.True(p.Shown("Menu/purchaseFailed"));
-				p.Run("tap Menu/purchaseFailed/ok", "tap Menu/purchase/video");
-				Assert.False(p.Shown("Menu/purchaseFailed"));
+				int money = Settings.money;
+				float xp = Settings.exp;
+				foreach (string pack in new[] { "bundle", "money1", "money2", "money3", "xp1", "xp2", "xp3" })
+				{
+					p.Run("tap Menu/purchase/" + pack);
+					Assert.True(p.Shown("Menu/purchaseFailed"));
+					Assert.Contains("[Billing] purchase " + pack + ": failed", p.console.ToString());
+					p.Run("tap Menu/purchaseFailed/ok");
+					Assert.False(p.Shown("Menu/purchaseFailed"));
+				}
+				Assert.Equal(money, Settings.money);
+				Assert.Equal(xp, Settings.exp);
+				p.Run("tap Menu/purchase/video");
 				Assert.True(p.Shown("Menu/purchase/errorWindow/noVideoTxt"));
 				p.Run("tap Menu/purchase/errorWindow/ok");
 				Assert.False(p.Shown("Menu/purchase/errorWindow"));

@@ -22,6 +22,12 @@ public class PurchaseScreen : MonoBehaviour
 		backBtn.UIItem.OnClick+=BackClick;
 		video.UIItem.OnClick+=VideoClick;
 		bundle.UIItem.OnClick+=BundleClick;
+		money1.UIItem.OnClick+=delegate { AVInAppUnity.Instance.RequestPurchase(AVAppConstants.InAppPurchases[1]); };
+		money2.UIItem.OnClick+=delegate { AVInAppUnity.Instance.RequestPurchase(AVAppConstants.InAppPurchases[2]); };
+		money3.UIItem.OnClick+=delegate { AVInAppUnity.Instance.RequestPurchase(AVAppConstants.InAppPurchases[3]); };
+		xp1.UIItem.OnClick+=delegate { AVInAppUnity.Instance.RequestPurchase(AVAppConstants.InAppPurchases[4]); };
+		xp2.UIItem.OnClick+=delegate { AVInAppUnity.Instance.RequestPurchase(AVAppConstants.InAppPurchases[5]); };
+		xp3.UIItem.OnClick+=delegate { AVInAppUnity.Instance.RequestPurchase(AVAppConstants.InAppPurchases[6]); };
 		AVAdMobManager.Instance.OnNoVideo+=NoVideo;
 		
 
