@@ -145,14 +145,22 @@ namespace Tests
 			List<string> seen = new List<string>();
 			using (Play p = new Play())
 			{
+				// Issue 18: quitting during a hint (here the reload hint, then the civilian hint) starts the tutorial again
+				// on the retry, with none of the last try's hints and with its reload button.
 				p.StartLevel(1);
-				p.Run("wait 1.5");
+				for (int i = 0; i < 8; i++) p.Run("wait 0.3", "touch 640 600");
+				p.Run("wait 0.1");
+				Assert.True(p.Shown("Menu/HUD/pressToReload"));
+				p.Run("escape", "tap Menu/HUD/pauseScreen/quitBtn", "tap Menu/map/level1", "wait 1.5");
 				p.PlayUntil(() =>
 				{
 					seen.AddRange(hints.Where(h => !seen.Contains(h) && p.Shown("Menu/HUD/" + h)));
 					if (p.Shown("Menu/HUD/pressForGrenade")) p.Run("tap Menu/HUD/dropBtn");
 					return seen.Contains("civilianTutorial") || p.Shown("Menu/levelComplete");
 				});
+				p.Run("escape", "tap Menu/HUD/pauseScreen/quitBtn", "tap Menu/map/level1", "wait 1.5");
+				Assert.True(p.Shown("Menu/HUD/tapToShoot"));
+				Assert.False(p.Shown("Menu/HUD/civilianTutorial"));
 			}
 			Assert.Equal(hints, seen);
 		}

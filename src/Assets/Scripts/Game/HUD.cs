@@ -123,7 +123,26 @@ public class HUD : MonoBehaviour {
 	}
 	void OnEnable(){
 		boxTutorial.SetActive (false);
+		civilianTutorial.SetActive (false);
+		barrelTutorial.SetActive (false);
 		noShowReload = false;
+		hidShootTutorial = false;
+		if (pressToReload.gameObject.activeSelf) {
+			pressToReload.gameObject.SetActive (false);
+			reloadGlow.SetActive (false);
+			reloadBtn.transform.position = reloadStart;
+		}
+		if (pressForGrenade.gameObject.activeSelf) {
+			pressForGrenade.gameObject.SetActive (false);
+			grenadeGlow.SetActive (false);
+			dropBtn.transform.position = grenadeStart;
+			dropAmountText.gameObject.SetActive (true);
+			pauseBtn.gameObject.SetActive (true);
+		}
+		if (pressForAir.gameObject.activeSelf) {
+			pressForAir.gameObject.SetActive (false);
+			airBtn.transform.position = airStart;
+		}
 
 		repairScreen.SetActive (false);
 		if (Settings.currentAirSupport == -1) {
