@@ -108,7 +108,12 @@ namespace Tests
 				Settings.exp = exp;
 				LoseTheTruck(p);
 				p.Run("tap Menu/HUD/repairScreen/useBtn");
-				if (buy != "") p.Run("tap Menu/HUD/repairScreen/buyRepairPanel/" + buy, "tap Menu/HUD/repairScreen/useBtn");
+				if (buy != "")
+				{
+					p.Run("tap Menu/HUD/repairScreen/buyRepairPanel/" + buy);
+					Assert.Equal(AVLanguageText.GetTranslationWithFormat("remaining", Settings.repairKit), p.Text("Menu/HUD/repairScreen/remainingText"));
+					p.Run("tap Menu/HUD/repairScreen/useBtn");
+				}
 				Assert.Equal(health, (int)Settings.health);
 				Assert.Equal(expLeft, (int)Settings.exp);
 				Assert.Equal(0, Settings.repairKit);

@@ -293,6 +293,7 @@ namespace Tests
 		{
 			using (Play p = new Play())
 			{
+				p.Run("tap Menu/title/gloryBtn", "tap Menu/glory/backBtn");
 				p.StartLevel(1);
 				p.WinLevel();
 				p.Run("tap Menu/levelComplete/continueBtn", "tap " + Shop + "gunTab/buyBtn", "tap " + Shop + "backBtn",
@@ -303,6 +304,7 @@ namespace Tests
 					string panel = "Menu/glory/achievement" + (i + 1);
 					Assert.Equal(AVLanguageText.GetTranslation("achname" + a.ID), p.Text(panel + "/title"));
 					Assert.Equal(Settings.achievementCompleted[a.ID], p.Shown(panel + "/completed"));
+					Assert.Equal(Settings.achievementCompleted[a.ID] ? 1 : .5f, p.Find(panel + "/icon").GetComponent<tk2dSprite>().color.r);
 				}
 				Assert.True(p.Shown("Menu/glory/achievement19/completed"));
 				Assert.True(Settings.totalEnemyKills > 0);

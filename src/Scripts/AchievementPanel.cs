@@ -27,5 +27,9 @@ public class AchievementPanel : MonoBehaviour
 
             icon.color = c;
         }
+        else
+        {
+            icon.color = Color.white;
+        }
     }
 }

@@ -32,6 +32,7 @@ public class RepairKitPanel : MonoBehaviour
         {
             Settings.exp -= Settings.repairKitCost;
             Settings.repairKit += 1;
+            remainingText.text = AVLanguageText.GetTranslationWithFormat("remaining", Settings.repairKit);
             game.audioController.PlayClip(AudioController.ClipName.buySound);
         }
         else
