@@ -105,20 +105,21 @@ namespace Start
 					Vector3 at = gameCamera.WorldToScreenPoint(s.myCollider.transform.position);
 					float max = s is Enemy ? ((Enemy)s).maxHealth : s is Innocent ? ((Innocent)s).maxHealth : 1;
 					text.Append("\n  " + s.name + " " + (int)Math.Ceiling(s.GetHealth()) + "/" + max + " at " + Pixel(at) +
-						" touch " + Pixel(at - new Vector3(0, Screen.height / 7f, 0)));
+						" touch " + Pixel(at - new Vector3(0, Screen.height / 7f, 0)) + Marks(s.transform, "healthBar", "exploding"));
 				}
 			}
 			return text.ToString();
 		}
 
-		// The plain parts shown on a button (a lock, a current-level mark ...).
-		static string Marks(Transform button)
+		// The plain parts shown on a button (a lock, a current-level mark ...), or the parts of those names that show.
+		static string Marks(Transform button, params string[] only)
 		{
 			List<string> marks = new List<string>();
 			for (int i = 0; i < button.childCount; i++)
 			{
 				GameObject part = button.GetChild(i).gameObject;
-				if (part.activeSelf && part.GetComponent<tk2dTextMesh>() == null && part.GetComponent<tk2dUIItem>() == null && part.transform.childCount == 0) marks.Add(part.name);
+				bool plain = part.GetComponent<tk2dTextMesh>() == null && part.GetComponent<tk2dUIItem>() == null && part.transform.childCount == 0;
+				if (part.activeSelf && (only.Length == 0 ? plain : Array.IndexOf(only, part.name) >= 0)) marks.Add(part.name);
 			}
 			return marks.Count == 0 ? string.Empty : " [" + string.Join(" ", marks) + "]";
 		}

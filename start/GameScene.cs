@@ -46,7 +46,7 @@ namespace Start
 			"pauseScreen", "buyRepairPanel", "tapToShoot", "mouseToShoot", "pressToReload", "pressForGrenade", "pressForAir",
 			"reloadGlow", "grenadeGlow", "airGlow", "boxTutorial", "civilianTutorial", "barrelTutorial", "heartPulse",
 			"upgradeTutiorial", "shieldTutiorial", "buyMG42", "popup", "errorWindow", "unlockText", "reloadWarning", "reloadBar",
-			"noMoney", "boxDrop"
+			"noMoney", "boxDrop", "exploding"
 		};
 		// Parts that are made blank for each field that names them; other unset parts are the scene's only one.
 		static readonly Type[] blanks = {

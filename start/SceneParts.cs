@@ -170,7 +170,8 @@ namespace Start
 			gun.gunAnimator = Add<GunAnimator>(gun.transform, "gunAnimator");
 			gun.gunAnimator.animator = Add<Animator>(gun.gunAnimator.transform, "animator");
 			gun.gunAnimator.animator.entryState = "Aim";
-			gun.gunAnimator.animator.stateLength = 0.15f;
+			// A shot lasts as long as the gun's rate allows (GunAnimator plays "GunShot" + gun).
+			for (int i = 0; i < Settings.gunRate.Length; i++) gun.gunAnimator.animator.stateLengths["GunShot" + i] = 1 / Settings.gunRate[i];
 
 			game.boxDrop = Child(g, "boxDrop", 0, 0.5f);
 			game.boxDrop.AddComponent<WoodenBox>().box = Shootable<Box>(game.boxDrop.transform, "box");
@@ -191,7 +192,8 @@ namespace Start
 			UnlockCircle circle = Add<UnlockCircle>(g, "unlockCircle");
 			circle.gameCamera = gameCamera;
 			circle.unlockItems = new GameObject[Settings.record.Length + 1];
-			Unlocks((panel, position, level) => circle.unlockItems[level] = Child(circle.transform, "unlock" + panel + (position + 1)));
+			circle.mover = Add<AVtk2dButton>(circle.transform, "mover");
+			Unlocks((panel, position, level) => circle.unlockItems[level] = Child(circle.mover.transform, "unlock" + panel + (position + 1)));
 			game.parallaxManager = Array.ConvertAll(Blanks(g, "parallax", 5), p => p.AddComponent<ParallaxManager>());
 			Array.ForEach(game.parallaxManager, p => p.parallax = new Parallax[] { Add<Parallax>(p.transform, "layer") });
 		}

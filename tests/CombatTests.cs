@@ -59,19 +59,19 @@ namespace Tests
 				Enemy biker = p.scene.game.GetFirstEnemy();
 				int money = Settings.money;
 				p.ShootAt(biker);
-				p.Run("wait 0.2");
+				p.Run("wait 0.3");
 				Assert.Equal(24 - Settings.gunDamage[0][0], biker.health);
 				Assert.True(biker.healthBar.gameObject.activeSelf);
 				Assert.Equal("7/8", p.scene.hud.ammoTxt.text);
 				p.ShootAt(biker);
-				p.Run("wait 0.2");
+				p.Run("wait 0.3");
 				p.ShootAt(biker);
-				p.Run("wait 0.2");
+				p.Run("wait 0.3");
 				Assert.True(((Biker)biker).exploding.gameObject.activeSelf);
 				Assert.Equal(money + 10, Settings.money);
 				Assert.Equal(1, LevelXP(p.scene.game));
 				Assert.Equal(new[] { 3, 3, 0 }, new[] { Settings.bulletsFired, Settings.bulletsHit, Settings.statMiss });
-				for (int i = 0; i < 5; i++) p.Run("touch 640 600", "wait 0.2");
+				for (int i = 0; i < 5; i++) p.Run("touch 640 600", "wait 0.3");
 				Assert.Equal(new[] { 8, 3, 5 }, new[] { Settings.bulletsFired, Settings.bulletsHit, Settings.statMiss });
 				Assert.Equal("0/8", p.scene.hud.ammoTxt.text);
 				Assert.True(p.Shown("Menu/HUD/reloadWarning"));
@@ -83,7 +83,26 @@ namespace Tests
 			}
 		}
 
-		// Seeds whose civilians bring that kind early on level 1, while the player waits.
+				// Issue 20: a touch held on the road fires at the gun's own rate (the shop's shots a second).
+		[Fact]
+		public void AHeldTouchFiresAtTheGunsRate()
+		{
+			foreach (int gun in new[] { 1, 7 })
+			{
+				using (Play p = new Play())
+				{
+					Settings.record[0] = 2;
+					Settings.completedTutorial = true;
+					Settings.gunLevel[gun] = 0;
+					Settings.currentGun = gun;
+					p.StartLevel(2);
+					for (int i = 0; i < 60; i++) p.Run("touch 640 600");
+					Assert.InRange(Settings.bulletsFired, 2 * Settings.gunRate[gun] * 0.8f, 2 * Settings.gunRate[gun] + 1);
+				}
+			}
+		}
+
+// Seeds whose civilians bring that kind early on level 1, while the player waits.
 		[Theory]
 		[InlineData("Ambulance", 5)]
 		[InlineData("Tanker", 11)]

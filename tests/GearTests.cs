@@ -250,7 +250,7 @@ namespace Tests
 		{
 			using (Play p = Veteran())
 			{
-				UnityEngine.Random.seed = 1;
+				UnityEngine.Random.seed = 2;
 				p.Run("tap Menu/map/level2", "wait 5");
 				Assert.NotEqual("5 000", p.Text("Menu/HUD/healthTxt"));
 				p.PlayUntil(() => p.Shown("Game/boxDrop"));

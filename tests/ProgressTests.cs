@@ -75,7 +75,7 @@ namespace Tests
 			{
 				p.StartLevel(1);
 				p.PlayUntil(() => p.Shown("Game/unlockCircle"));
-				Assert.True(p.Shown("Game/unlockCircle/unlockJEEP1"));
+				Assert.Matches(@"Game/unlockCircle/mover at \d+ \d+ \[unlockJEEP1\]", p.Show());
 				p.Run("wait 1");
 				Assert.True(p.Shown("Game/unlockCircle/unlockText"));
 				Vector3 at = p.scene.gameCamera.WorldToScreenPoint(p.Find("Game/unlockCircle/mover").transform.position);

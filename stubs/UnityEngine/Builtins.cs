@@ -4,25 +4,28 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	// Play(state) runs that state for stateLength seconds, then the animator is back in its entry state.
+	// Play(state) runs that state for its length in stateLengths (else stateLength seconds), then the animator is back
+	// in its entry state.
 	public class Animator : Behaviour
 	{
 		public string entryState = "Entry";
 		public float stateLength = 0.5f;
+		public Dictionary<string, float> stateLengths = new Dictionary<string, float>();
 		string state;
-		float elapsed;
+		float elapsed, length;
 
 		public void Play(string stateName)
 		{
 			state = stateName;
 			elapsed = 0;
+			if (!stateLengths.TryGetValue(stateName, out length)) length = stateLength;
 		}
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo(state ?? entryState); }
 		internal override void Tick()
 		{
 			if (state == null) return;
 			elapsed += Time.deltaTime;
-			if (elapsed >= stateLength) state = null;
+			if (elapsed >= length) state = null;
 		}
 	}
 
