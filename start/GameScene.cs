@@ -34,8 +34,8 @@ namespace Start
 			{"reloadBar", E.RELOADING}, {"boxTutorial", E.BOX_TUTORIAL}, {"civilianTutorial", E.CIVILIAN_TUTORIAL},
 			{"barrelTutorial", E.BARREL_TUTORIAL}, {"upgradeTutiorial", E.UPGRADE_TUTORIAL}, {"shieldTutiorial", E.UPGRADE_TUTORIAL2},
 			{"unlockText", E.ITEM_UNLOCKED}, {"noVideoTxt", E.NO_VIDEO}, {"loadingTxt", E.VIDEO_LOADING}, {"completed", E.COMPLETED},
-			{"restoreComplete", E.PURCHASES_RESTORED}, {"purchaseFailed", E.PURCHASE_FAILED}, {"alreadyBought", E.ALREADY_PURCHASED},
-			{"noMoney", E.NO_MONEY}, {"levelLocked", E.LEVEL_LOCKED}, {"buyMG42", E.MG42_BUY}, {"popup", E.ITEM_LOCKED},
+			{"restoreComplete", E.PURCHASES_RESTORED}, {"purchaseFailed", E.PURCHASE_FAILED}, {"buyMG42", E.MG42_BUY},
+			{"popup", E.ITEM_LOCKED},
 			{"buyRepairPanel", E.REPAIR_KIT}, {"dailyReward", E.DAILY_REWARD}, {"rate1", E.ARE_YOU_ENJOYING}, {"rate2", E.FEEDBACK},
 			{"shop", E.MAFIA_SHOP}, {"glory", E.GLORY_AND_STATISTICS}, {"levelComplete", E.LEVEL_COMPLETE},
 			{"levelFailed", E.LEVEL_FAILED}, {"settings", E.SETTINGS}, {"purchase", E.BUY_COINS_AND_XP},
@@ -55,7 +55,7 @@ namespace Start
 			typeof(LevelProgressBar)
 		};
 
-		// Builds the scene, its save in saveFile (none: kept in memory) and its random numbers from seed, and starts it.
+		// Builds the scene, its save in saveFile and its random numbers from seed, and starts it.
 		public static GameScene Build(string saveFile, int seed)
 		{
 			Engine.Reset();

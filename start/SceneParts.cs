@@ -73,9 +73,6 @@ namespace Start
 			menu.rate2 = Add<Rate2>(m, "rate2", 0, 0, false).gameObject;
 			menu.restoreComplete = Popup(m, "restoreComplete");
 			menu.purchaseFailed = Popup(m, "purchaseFailed");
-			menu.alreadyBought = Popup(m, "alreadyBought");
-			menu.noMoney = Popup(m, "noMoney");
-			menu.levelLocked = Popup(m, "levelLocked");
 			menu.webAd = Child(m, "webAd", 0, 0, false);
 		}
 

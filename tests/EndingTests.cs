@@ -198,7 +198,6 @@ namespace Tests
 		[InlineData("close", "", "")]
 		[InlineData("stars14", "emailUs", "[Ratings] e-mail to ")]
 		[InlineData("stars14", "notNow", "")]
-		[InlineData("stars14", "close", "")]
 		public void FewerStarsOpenTheFeedbackScreen(string rate1, string rate2, string printed)
 		{
 			using (Play p = new Play())

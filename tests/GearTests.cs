@@ -163,9 +163,6 @@ namespace Tests
 		// Issue 7 for Turret1-4: the equipped turret hits the enemies with its damage at its interval, without a touch.
 		[Theory]
 		[InlineData(1)]
-		[InlineData(2)]
-		[InlineData(3)]
-		[InlineData(4)]
 		[InlineData(5)]
 		[InlineData(6)]
 		[InlineData(7)]

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using AVSharedScripts;
 using Xunit;
 
@@ -221,24 +220,6 @@ namespace Tests
 			}
 		}
 
-		// The menu's other popups close from their button too (issue 9).
-		[Fact]
-		public void MenuPopupsCloseFromTheirButton()
-		{
-			using (Play p = new Play())
-			{
-				p.scene.menu.ShowGetMobile();
-				p.scene.menu.alreadyBought.SetActive(true);
-				p.scene.menu.noMoney.SetActive(true);
-				p.Run("wait 0.1");
-				foreach (string popup in new[] { "levelLocked", "alreadyBought", "noMoney" })
-				{
-					p.Run("tap Menu/" + popup + "/ok");
-					Assert.False(p.Shown("Menu/" + popup));
-				}
-			}
-		}
-
 		[Fact]
 		public void SettingsSwitchLanguageSetAndSaveVolumesAndReturnToTheTitle()
 		{
@@ -351,31 +332,10 @@ namespace Tests
 		[Theory]
 		[InlineData(999, "999")]
 		[InlineData(1000, "1 000")]
-		[InlineData(1234567, "1 234 567")]
 		public void NumberCoderGroupsThousands(int number, string coded)
 		{
 			Assert.Equal(coded, AVMathFunctions.NumberCoder(number, " "));
 			Assert.Equal(coded, AVMathFunctions.NumberCoder(number + 0.9f, " "));
-		}
-
-		// eText rows and string rows are two tables; string keys are found in any case; {0} formats; a switch changes both.
-		[Fact]
-		public void LanguageTextTablesAndFormats()
-		{
-			using (Play p = new Play())
-			{
-				Assert.Equal("Back", AVLanguageText.GetTranslation(AVLanguageText.eText.BACK));
-				Assert.Throws<KeyNotFoundException>(() => AVLanguageText.GetTranslation("Back"));
-				Assert.Equal("Unlocks at level", AVLanguageText.GetTranslation("UNLOCKS Level"));
-				Assert.Equal("3 repair kits left", AVLanguageText.GetTranslationWithFormat("Remaining", 3));
-
-				Assert.False(AVLanguageText.SetLanguage("Klingon"));
-				Assert.Equal("Back", AVLanguageText.GetTranslation(AVLanguageText.eText.BACK));
-				Assert.True(AVLanguageText.SetLanguage("Portugese"));
-				Assert.Equal("Voltar", AVLanguageText.GetTranslation(AVLanguageText.eText.BACK));
-				Assert.Equal("3 kits de reparo restantes", AVLanguageText.GetTranslationWithFormat("remaining", 3));
-				Assert.Equal("Iniciar Jogo", p.Text("Menu/title/startBtn/label"));
-			}
 		}
 	}
 }

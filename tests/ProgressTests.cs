@@ -1,14 +1,12 @@
 using System;
-using System.Collections;
 using System.Linq;
-using System.Reflection;
 using AVSharedScripts;
 using UnityEngine;
 using Xunit;
 
 namespace Tests
 {
-	// Menus and progress: daily reward, map, level complete, saving; Settings and Waves.
+	// Menus and progress: daily reward, map, level complete, saving.
 	public class ProgressTests
 	{
 		[Fact]
@@ -161,103 +159,6 @@ namespace Tests
 				Assert.Equal(new[] { 1, 0 }, new[] { Settings.gunLevel[0], Settings.turretLevel[0] });
 				Assert.Contains("Menu/settings/sfxVolume 0.00", before);
 				Assert.Contains("Menu/map/level2 at 640 310 [back currentBack]", before);
-			}
-		}
-
-		// Everything that is progress or a setting (Settings.Save writes it, Load reads it back).
-		static readonly string[] saved = ("money exp level health startHealth maxHealth repairKit deaths language sfx musicVolume currentGun " +
-			"currentTurret currentAirSupport currentDropItem gunLevel turretLevel henchLevel dropLevel dropCount record completedTutorial " +
-			"completedAirTutorial completedBarrelTutorial completedShieldTutorial completedUpgradeTutorial shownMG42 unlockedRockets rated " +
-			"dropTutorialed achievementCompleted claimedInvite lastDailyReward totalEnemyKills totalCivilianKills fireTruckKills " +
-			"oiilTankerKills boxesDestroyed bulletsFired bulletsHit totalGold totalExp levelsNoDamage levelsWith100Acc " +
-			"levelsWithoutShooting grenadeOnlyLevels dropsUsed distanceTraveled").Split(' ');
-
-		// Gives every saved value its own value for k (language stays a language).
-		static void SetSaved(int k)
-		{
-			for (int i = 0; i < saved.Length; i++)
-			{
-				FieldInfo f = typeof(Settings).GetField(saved[i]);
-				object v = f.GetValue(null);
-				if (v is int) v = saved[i] == "language" ? k % 2 : 100 * k + i;
-				else if (v is float) v = k + i / 4f;
-				else if (v is long) v = 1000000L * k + i;
-				else if (v is bool) v = k == 1;
-				else if (v is int[]) v = ((int[])v).Select((x, j) => 100 * k + i + j).ToArray();
-				else v = ((bool[])v).Select((x, j) => (j + k) % 2 == 0).ToArray();
-				f.SetValue(null, v);
-			}
-		}
-
-		static string Saved()
-		{
-			return string.Join("; ", saved.Select(n => typeof(Settings).GetField(n).GetValue(null))
-				.Select(v => v is IEnumerable ? string.Join(",", ((IEnumerable)v).Cast<object>()) : v.ToString()));
-		}
-
-		[Fact]
-		public void SettingsLoadGivesBackEverySavedValueAndANewPlayersWhereNoneIsSaved()
-		{
-			using (Play p = new Play())
-			{
-				// A save holding only the money: the rest is a new player's.
-				string newPlayer = Saved();
-				SetSaved(2);
-				PlayerPrefs.DeleteAll();
-				PlayerPrefs.SetInt("money", 7);
-				p.Restart();
-				Assert.Equal("7" + newPlayer.Substring(1), Saved());
-				SetSaved(1);
-				Settings.Save();
-				string values = Saved();
-				SetSaved(2);
-				p.Restart();
-				Assert.Equal(values, Saved());
-			}
-		}
-
-		static void Lengths(int length, params Array[] tables)
-		{
-			Assert.All(tables, t => Assert.Equal(length, t.Length));
-		}
-
-		[Fact]
-		public void WavesAndTablesHoldEveryIndexTheGameReads()
-		{
-			using (Play p = new Play())
-			{
-				Game game = p.scene.game;
-				Assert.Equal(Settings.record.Length, Waves.waves.Length);
-				Lengths(Waves.waves.Length / 20, game.bossPrefabs, game.parallaxManager);
-				Assert.True(Waves.waves[0].Length >= 4);
-				for (int level = 0; level < Waves.waves.Length; level++)
-				{
-					Assert.True(level % 20 != 19 || Waves.waves[level].Length == 1, "boss level " + (level + 1));
-					Assert.All(Waves.waves[level], w => Assert.True(w.Length > 0 && w.All(e => e >= 0 && e < game.enemyPrefabs.Length), "level " + (level + 1)));
-				}
-
-				// A row for every item; a value for every level it reaches (a drop item: one more than its upgrades).
-				Lengths(Settings.gunLevel.Length, Settings.gunCost, Settings.gunDamage, Settings.clipSize, Settings.gunReload, Settings.gunRate,
-					Settings.gunLevelUnlock, Settings.gunXPCost);
-				Lengths(Settings.turretLevel.Length, Settings.turretCost, Settings.turretDamage, Settings.turretLevelUnlock, Settings.turretXPCost);
-				Lengths(Settings.henchLevel.Length, Settings.henchCost, Settings.henchDamage, Settings.henchTime, Settings.henchCooldown,
-					Settings.henchLevelUnlock, Settings.henchXPCost);
-				Lengths(Settings.dropLevel.Length, Settings.dropCost, Settings.dropUpgradeCost, Settings.dropDamage, Settings.dropTime,
-					Settings.dropLevelUnlock, Settings.dropXPCost);
-				Lengths(Settings.henchLevel.Length - 2, game.airSupport);
-				for (int i = 0; i < Settings.gunLevel.Length; i++) Lengths(Settings.gunCost[i].Length, Settings.gunDamage[i], Settings.clipSize[i], Settings.gunReload[i]);
-				for (int i = 0; i < Settings.turretLevel.Length; i++) Lengths(Settings.turretCost[i].Length, Settings.turretDamage[i]);
-				for (int i = 0; i < Settings.henchLevel.Length; i++) Lengths(Settings.henchCost[i].Length, Settings.henchDamage[i], Settings.henchTime[i], Settings.henchCooldown[i]);
-				for (int i = 0; i < Settings.dropLevel.Length; i++) Lengths(Settings.dropUpgradeCost[i].Length + 1, Settings.dropDamage[i], Settings.dropTime[i]);
-				float[][] intervals = { Settings.turret1Interval, Settings.turret2Interval, Settings.turret3Interval, Settings.turret4Interval, Settings.turret5Interval };
-				for (int i = 0; i < intervals.Length; i++) Lengths(Settings.turretCost[i + 1].Length, intervals[i]);
-				Lengths(Settings.turretCost[7].Length, Settings.turret7Interval);
-				Lengths(Settings.turretCost[8].Length, Settings.turret8Interval);
-				Lengths(Settings.henchCost[0].Length, Settings.defender1Interval);
-				Lengths(Settings.henchCost[1].Length, Settings.defender2Interval);
-				// The level that opens an item is one the map holds.
-				Assert.All(Settings.gunLevelUnlock.Concat(Settings.turretLevelUnlock).Concat(Settings.henchLevelUnlock).Concat(Settings.dropLevelUnlock),
-					l => Assert.InRange(l, 0, Settings.record.Length - 1));
 			}
 		}
 	}

@@ -83,20 +83,18 @@ namespace UnityEngine
 
 	public class Collider : Component
 	{
-		public bool enabled = true;
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center;
 		public Vector3 size = Vector3.one;
 		public override Bounds bounds
 		{
 			get
 			{
 				Vector3 s = Vector3.Scale(transform.lossyScale, size);
-				return new Bounds(transform.WorldPoint(center), new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)));
+				return new Bounds(transform.position, new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)));
 			}
 		}
 	}
@@ -125,7 +123,7 @@ namespace UnityEngine
 			foreach (Object o in Object.FindObjectsOfType(typeof(Collider)))
 			{
 				Collider c = (Collider)o;
-				if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
 				float t;
 				if (Enter(ray, c.bounds, out t) && t <= distance)
 				{
@@ -167,7 +165,6 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public Material material = new Material();
 		// The mesh's size before scale; a text mesh sets it from its text.
 		internal Vector3 size = new Vector3(1, 1, 0);

@@ -270,7 +270,7 @@ namespace UnityEngine
 		public Vector2 position;
 	}
 
-	public enum KeyCode { None, Escape }
+	public enum KeyCode { Escape }
 
 	public static class Input
 	{
@@ -287,8 +287,8 @@ namespace UnityEngine
 		public static bool showCursor { get; set; }
 	}
 
-	public enum SystemLanguage { English, Portuguese }
-	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
+	public enum SystemLanguage { English }
+	public enum NetworkReachability { NotReachable }
 
 	public static class Application
 	{
@@ -327,7 +327,7 @@ namespace UnityEngine
 		}
 	}
 
-	// Keeps its keys in a file whose path is a setting (none: kept in memory only); Save writes the file.
+	// Keeps its keys in a file whose path is a setting; Save writes the file.
 	public static class PlayerPrefs
 	{
 		static Dictionary<string, string> values = new Dictionary<string, string>();
@@ -340,7 +340,7 @@ namespace UnityEngine
 			{
 				path = value;
 				values = new Dictionary<string, string>();
-				if (path == null || !File.Exists(path)) return;
+				if (!File.Exists(path)) return;
 				foreach (string line in File.ReadAllLines(path))
 				{
 					int tab = line.IndexOf('\t');
@@ -349,7 +349,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static void DeleteAll() { values.Clear(); }
 		public static void SetString(string key, string value) { values[key] = value; }
 		public static string GetString(string key, string defaultValue = "") { return values.ContainsKey(key) ? values[key] : defaultValue; }
 		public static void SetInt(string key, int value) { values[key] = value.ToString(CultureInfo.InvariantCulture); }
@@ -358,7 +357,6 @@ namespace UnityEngine
 		public static float GetFloat(string key, float defaultValue = 0) { return values.ContainsKey(key) ? float.Parse(values[key], CultureInfo.InvariantCulture) : defaultValue; }
 		public static void Save()
 		{
-			if (path == null) return;
 			List<string> lines = new List<string>();
 			foreach (KeyValuePair<string, string> kv in values) lines.Add(kv.Key + "\t" + kv.Value);
 			File.WriteAllLines(path, lines);

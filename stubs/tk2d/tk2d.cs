@@ -40,18 +40,17 @@ public class tk2dTextMesh : MonoBehaviour
 	}
 }
 
-// Play runs a clip for clipLength seconds; the default clip (Play()) answers to any name. Plays on enable when
-// playAutomatically; a disabled animator doesn't advance.
+// Play runs a clip for clipLength seconds; the default clip (Play()) answers to any name. Plays on enable;
+// a disabled animator doesn't advance.
 public class tk2dSpriteAnimator : Behaviour
 {
-	public float clipLength = 0.5f;
-	public bool playAutomatically = true;
+	const float clipLength = 0.5f;
 	string clip;
 	float remaining;
 
 	void OnEnable()
 	{
-		if (playAutomatically) Play();
+		Play();
 	}
 	public void Play() { Play(null); }
 	public void Play(string name)
