@@ -27,8 +27,6 @@ public class Game : MonoBehaviour {
                 Destroy(enemies[i].gameObject);
             }
         }
-        boxDrop.SetActive(false);
-        dropItem[2].gameObject.SetActive(false);
         if(boss != null){
             Destroy(boss.gameObject);
         }
@@ -42,6 +40,8 @@ public class Game : MonoBehaviour {
         for(int i=0; i<tk2danims.Length; i++){
             tk2danims[i].enabled = true;
         }
+        boxDrop.SetActive(false);
+        dropItem[2].gameObject.SetActive(false);
         StopCoroutine(DropABox());
     }
 	private void TestBoxSpawn () {

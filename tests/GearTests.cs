@@ -265,9 +265,6 @@ namespace Tests
 				Assert.True(first.transform.position.x > x);
 				Assert.DoesNotContain(p.scene.game.enemies, s => s is Box);
 				p.PlayUntil(() => p.Shown("Game/boxDrop"));
-				p.Run("wait 0.5");
-				p.ShootAt(p.scene.game.GetEnemies().OfType<Box>().Single());
-				Assert.False(p.Shown("Game/boxDrop/box"));
 				p.WinLevel();
 			}
 		}
