@@ -236,7 +236,7 @@ public class Game : MonoBehaviour {
             airSupportTime = airSupportRechargeTime;
         }
         
-        if(Settings.level != 0 && !Settings.dropTutorialed[Settings.currentDropItem]){
+        if(Settings.level != 0 && Settings.currentDropItem != -1 && !Settings.dropTutorialed[Settings.currentDropItem]){
             Settings.dropTutorialed[Settings.currentDropItem] = true;
             hud.ShowGrenadeTutorial(Settings.currentDropItem);
             if(Settings.dropCount[Settings.currentDropItem] == 0){

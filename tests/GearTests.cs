@@ -118,6 +118,20 @@ namespace Tests
 			}
 		}
 
+		// Issue 31: with no drop item selected (-1) the level still sets up and plays; the drop button drops nothing.
+		[Fact]
+		public void WithNoDropItemSelectedTheLevelPlaysAndTheDropButtonDropsNothing()
+		{
+			using (Play p = Veteran())
+			{
+				Settings.currentDropItem = -1;
+				p.Run("tap Menu/map/level2", "wait 4", "tap Menu/HUD/dropBtn");
+				Assert.Equal("0", p.Text("Menu/HUD/dropAmountText"));
+				Assert.NotEmpty(Enemies(p));
+				Assert.DoesNotContain(p.scene.game.dropItem, d => d.gameObject.activeSelf);
+			}
+		}
+
 		// Issue 10: the support unlocked for XP is the one the next level calls (hench position p is support p - 2).
 		[Theory]
 		[InlineData(3, "air1")]

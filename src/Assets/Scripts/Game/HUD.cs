@@ -150,7 +150,7 @@ public class HUD : MonoBehaviour {
 		} else {
 			airBtn.gameObject.SetActive (true);
 		}
-		dropAmountText.text = "" + Settings.dropCount [Settings.currentDropItem];
+		dropAmountText.text = Settings.currentDropItem == -1 ? "0" : "" + Settings.dropCount [Settings.currentDropItem];
 		progress.Reset ();
 	}
 
@@ -322,7 +322,7 @@ public class HUD : MonoBehaviour {
 		ammoTxt.text = ((((ammo+"")+"/")+maxAmmo)+"");
 		
 		reloadWarning.SetActive (ammo == 0 && !showingUnlock && !repairScreen.activeSelf);
-		dropAmountText.text = "" + Settings.dropCount [Settings.currentDropItem];
+		dropAmountText.text = Settings.currentDropItem == -1 ? "0" : "" + Settings.dropCount [Settings.currentDropItem];
 
 
 		progress.SetProgress (killedEnemies / maxEnemies);
