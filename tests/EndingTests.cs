@@ -154,10 +154,11 @@ namespace Tests
 					}
 				}
 				Assert.Contains("Outlaw Killer ", shown);
-				Assert.Equal(Settings.statXP + rewards, (int)Settings.exp);
+				int share = AchievementChecker.achievements[0].ShareReward;
+				Assert.Equal(Settings.statXP + rewards + share, (int)Settings.exp);
 				p.scene.menu.achievementChecker.CheckAchievements();
 				Assert.False(p.Shown("Menu/achievements/achievementPopup"));
-				Assert.Equal(Settings.statXP + rewards, (int)Settings.exp);
+				Assert.Equal(Settings.statXP + rewards + share, (int)Settings.exp);
 			}
 		}
 

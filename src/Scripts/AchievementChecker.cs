@@ -90,6 +90,8 @@ public class AchievementChecker : MonoBehaviour
 
     private void OnPost()
     {
+        Settings.exp += lastShare;
+        Settings.totalExp += lastShare;
         lastShare = 0;
 
         Settings.Save();
