@@ -76,7 +76,8 @@ public class Settings
 	public static int[] gunXPCost = new int[] {0, 50, 100, 150, 250, 350, 500, 800};
 
 	// Jeep [position][level]: shield, machine gun, cannon, flame thrower, big machine gun, lazer, tesla coil,
-	// rocket launcher, missiles. The shield's "damage" is the health it adds; turretCost[8][0] is paid in XP.
+	// rocket launcher, missiles. The shield's "damage" is the health it adds; the rocket launcher
+	// and the missiles take their first level for turretXPCost in XP.
 	public static int[][] turretCost = new int[][] {
 		new int[] {300, 300, 600, 1200, 2400},
 		new int[] {400, 400, 800, 1600, 3200},

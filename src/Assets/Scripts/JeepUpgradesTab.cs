@@ -42,11 +42,11 @@ public class JeepUpgradesTab : MonoBehaviour
             {
                 ShowLockedTurret(position, currentPanel);
             }
-            else if (position == 8 && Settings.turretLevel[position] == -1)
+            else if ((position == 8 || position == 7) && Settings.turretLevel[position] == -1)
             {
-                if (Settings.turretCost[position][Settings.turretLevel[position] + 1] <= Settings.exp)
+                if (Settings.turretXPCost[position] <= Settings.exp)
                 {
-                    Settings.exp = Settings.exp - Settings.turretCost[position][Settings.turretLevel[position] + 1];
+                    Settings.exp = Settings.exp - Settings.turretXPCost[position];
                     Settings.turretLevel[position] = Settings.turretLevel[position] + 1;
                     if (Settings.turretLevel[position] >= 0 && position != 0)
                     {
