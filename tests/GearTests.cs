@@ -161,7 +161,10 @@ namespace Tests
 			{
 				Buy(p, "henchmenBtn", "henchTab/hench7");
 				PlayLevel2(p);
-				p.Run("wait 1", "tap Menu/HUD/airBtn", "wait 1");
+				p.Run("wait 1", "tap Menu/HUD/airBtn", "wait 0.5");
+				// Issue 31: while its sound plays, the music is down to half, whatever the frame rate.
+				Assert.Equal(0.5f, p.scene.menu.audioController.gameBgm.volume, 2);
+				p.Run("wait 0.5");
 				Assert.False(p.Shown("Game/air4"));
 				p.Run("tap Menu/HUD/airBtn");
 				Assert.False(p.Shown("Game/air4"));

@@ -105,7 +105,7 @@ public class AudioController : MonoBehaviour
 	{
 		if(clipName == ClipName.airsupport1 || clipName == ClipName.airsupport2 || clipName == ClipName.airsupport3 || clipName == ClipName.airsupport4 || clipName == ClipName.airsupport5)
 		{
-			audioPlayer.volume = Settings.sfx;
+			audioPlayer.volume = vol;
 			if(currentlyPlaying != clipName)
 			{
 				currentlyPlaying = clipName;
@@ -131,13 +131,13 @@ public class AudioController : MonoBehaviour
 	
 	public void PlayClipImmediatley(ClipName clipName)
 	{
-		audioPlayer.volume = Settings.sfx;
+		audioPlayer.volume = vol;
 		audioPlayer.PlayOneShot (sounds[clipName], 1.0F);
 	}
 	
 	public void PlayClipWithBGMFade(ClipName clipName)
 	{
-		audioPlayer.volume = Settings.sfx;
+		audioPlayer.volume = vol;
 		audioPlayer.PlayOneShot (sounds[clipName], 1.0F);
 		StartCoroutine(BGMFade(sounds[clipName].length));
 	}
@@ -152,7 +152,7 @@ public class AudioController : MonoBehaviour
 		{
 			yield return new WaitForEndOfFrame();
 			time += Time.deltaTime;
-			curVol -= (startVol/2.0f)*.2f;
+			curVol = startVol - (startVol/2.0f)*Mathf.Min(time/.2f, 1f);
 			gameBgm.volume = curVol;
 		}
 		yield return new WaitForSeconds(duration-.4f);
@@ -161,7 +161,7 @@ public class AudioController : MonoBehaviour
 		{
 			yield return new WaitForEndOfFrame();
 			time += Time.deltaTime;
-			curVol += (startVol/2.0f)*.2f;
+			curVol = startVol/2.0f + (startVol/2.0f)*Mathf.Min(time/.2f, 1f);
 			gameBgm.volume = curVol;
 		}
 		Debug.Log("don with that sound");
