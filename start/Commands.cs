@@ -45,7 +45,9 @@ namespace Start
 					Frame();
 					return "tapped " + words[1];
 				case "touch":
-					Engine.Touch(new Vector2(Number(words, 1), Number(words, 2)));
+					float x = Number(words, 1), y = Number(words, 2);
+					if (float.IsNaN(x) || float.IsNaN(y)) goto default;
+					Engine.Touch(new Vector2(x, y));
 					Frame();
 					return "touched " + words[1] + " " + words[2];
 				case "escape":
@@ -53,7 +55,9 @@ namespace Start
 					Frame();
 					return "pressed Escape";
 				case "wait":
-					Wait(Number(words, 1));
+					float seconds = Number(words, 1);
+					if (float.IsNaN(seconds)) goto default;
+					Wait(seconds);
 					return "waited " + words[1] + " s";
 				case "show":
 					return Show();
@@ -62,9 +66,11 @@ namespace Start
 			}
 		}
 
+		// The number typed at index, or NaN where there is none.
 		static float Number(string[] words, int index)
 		{
-			return words.Length > index ? float.Parse(words[index], CultureInfo.InvariantCulture) : 0;
+			float n;
+			return words.Length > index && float.TryParse(words[index], NumberStyles.Float, CultureInfo.InvariantCulture, out n) ? n : float.NaN;
 		}
 
 		// The active screens, each shown text, each shown button (and where it is), the sliders and what can be shot.
