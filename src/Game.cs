@@ -785,13 +785,13 @@ public class Game : MonoBehaviour {
 	}
 
 	private void HandleTouch(Vector2 position){
-        Vector3 pixelPos =  new Vector3(Input.mousePosition.x, Input.mousePosition.y);
+        Vector3 pixelPos =  new Vector3(position.x, position.y);
         Ray ray = menuCamera.ScreenPointToRay(pixelPos);
         RaycastHit hit = new RaycastHit();
         float sizeOfAddition = 0;
         sizeOfAddition = Screen.height / 7f;
         if(!Physics.Raycast(ray, out hit, 1000)){
-            pixelPos =  new Vector3(Input.mousePosition.x, Input.mousePosition.y + sizeOfAddition);
+            pixelPos =  new Vector3(position.x, position.y + sizeOfAddition);
             ray = gameCamera.ScreenPointToRay(pixelPos);
             if(Physics.Raycast(ray, out hit, 1000, m_BackLayerMask)){
                 gun.transform.position = new Vector3(hit.point.x, hit.point.y, gun.transform.position.z);
@@ -808,7 +808,7 @@ public class Game : MonoBehaviour {
                         bool hasHit = false;
                         ammo -= 1;
                         List<GameObject> hitEnemies = new List<GameObject>();
-                        RaycastHit[] hits = Physics.RaycastAll(ray, m_EnemyLayerMask);
+                        RaycastHit[] hits = Physics.RaycastAll(ray, 1000, m_EnemyLayerMask);
                         for(int i=0; i<hits.Length; i++){
                             hit = hits[i];
                             if(!hitEnemies.Contains(hit.collider.gameObject)){

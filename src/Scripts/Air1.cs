@@ -11,7 +11,7 @@ public class Air1 : AirSupport
 	
 	private bool		canShoot;
 	private float 		toNextShot;
-	private float		shootAlpha;
+	private float		shootAlpha = 1;
 	
 	void OnEnable()
 	{

@@ -14,7 +14,7 @@ public class Air2 : AirSupport
 	
 	private bool		canShoot;
 	private float 		toNextShot;
-	private float		shootAlpha;
+	private float		shootAlpha = 1;
 	
 	void OnEnable()
 	{

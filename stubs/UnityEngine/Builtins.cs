@@ -112,9 +112,9 @@ namespace UnityEngine
 			hit = hits.Count > 0 ? hits[0] : new RaycastHit();
 			return hits.Count > 0;
 		}
-		public static RaycastHit[] RaycastAll(Ray ray, float distance)
+		public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask)
 		{
-			return Cast(ray, distance, ~0).ToArray();
+			return Cast(ray, distance, layerMask).ToArray();
 		}
 
 		static List<RaycastHit> Cast(Ray ray, float distance, int layerMask)

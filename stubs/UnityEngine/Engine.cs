@@ -40,7 +40,7 @@ namespace UnityEngine
 			Input.touches = new Touch[0];
 		}
 
-		// A touch at a screen pixel during the next frame (it also moves the mouse there).
+		// A touch at a screen pixel during the next frame.
 		public static void Touch(Vector2 pixel) { pendingTouches.Add(pixel); }
 		public static void PressKey(KeyCode key) { pendingKeys.Add(key); }
 
@@ -51,7 +51,6 @@ namespace UnityEngine
 			Time.deltaTime = deltaTime;
 			Time.time += deltaTime;
 			Input.touches = pendingTouches.ConvertAll(p => new Touch { position = p }).ToArray();
-			if (pendingTouches.Count > 0) Input.mousePosition = pendingTouches[pendingTouches.Count - 1];
 			Input.down = new HashSet<KeyCode>(pendingKeys);
 			pendingTouches.Clear();
 			pendingKeys.Clear();
@@ -276,7 +275,6 @@ namespace UnityEngine
 	{
 		internal static HashSet<KeyCode> down = new HashSet<KeyCode>();
 		public static Touch[] touches { get; internal set; } = new Touch[0];
-		public static Vector3 mousePosition { get; internal set; }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 	}
 

@@ -9,7 +9,7 @@ public class AVMathFunctions {
 		numbers3 = string.Empty;
 		
 		for(int j=0 ; j<len ; j++){
-			if ((len-j)%3==0 && j!=0)
+			if ((len-j)%3==0 && j!=0 && !(j==1 && yourNum<0))
 				numbers3 += seperater;
 			numbers3+=(string.Empty+yourNum).ToCharArray()[j];
 		}

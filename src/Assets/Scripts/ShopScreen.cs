@@ -55,6 +55,7 @@ public class ShopScreen : MonoBehaviour {
 			}
 			upgradeTutiorial.SetActive(true);
 			Settings.completedUpgradeTutorial = true;
+			Settings.Save();
 			GunUpgradesBtnClick();
 		} else if(Settings.completedShieldTutorial == false && Settings.deaths >= 1 && Settings.turretLevel[0] == -1) {
 			if(Settings.money < Settings.turretCost[0][0]) {

@@ -12,6 +12,7 @@ public static class Spline
 		{
 			if (easeIn && easeOut) t = t < 0.5f ? 4 * t * t * t : 1 - 4 * (1 - t) * (1 - t) * (1 - t);
 			else if (easeIn) t = t * t * t;
+			else if (easeOut) t = 1 - (1 - t) * (1 - t) * (1 - t);
 		}
 		int n = points.Length - 1;
 		int i = t >= 1 ? n - 1 : (int)(t * n);

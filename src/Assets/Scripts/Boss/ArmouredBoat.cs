@@ -97,6 +97,7 @@ public class ArmouredBoat : Boss {
 	}
 	
 	private void TriggerShoot3() {
+		game.ShootPlayer(damage3);
 		shot1.gameObject.SetActive(true);
 		shot1.Play();
 		StartCoroutine(TriggerShots());

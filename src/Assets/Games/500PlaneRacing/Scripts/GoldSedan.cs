@@ -99,6 +99,7 @@ public class GoldSedan : Boss {
 	}
 
 	void TriggerShoot3() {
+		game.ShootPlayer (damage3);
 		shot1.gameObject.SetActive (true);
 		shot1.Play ();
 		StartCoroutine (TriggerShots ());
