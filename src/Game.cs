@@ -316,11 +316,11 @@ public class Game : MonoBehaviour {
 				boss.transform.localPosition = new Vector3(boss.transform.localPosition.x, boss.transform.localPosition.y,
 					-(boss.transform.parent.childCount * 0.11f));
 			}
-			hud.SetBossLoevel(bossLevel);
+			hud.SetBossLevel(bossLevel);
 			boss.SetAudio(audioController, tk2dCam);
 		}else{
 			bossLevel = false;
-			hud.SetBossLoevel(bossLevel);
+			hud.SetBossLevel(bossLevel);
 		}
 	}
 
@@ -585,7 +585,7 @@ public class Game : MonoBehaviour {
             if(damageThisLevel == 0){
                 Settings.levelsNoDamage ++;
             }
-			int finishState = 2;
+			int stars = 2;
 			if(Settings.record[Settings.level] != -1){
 				if(Settings.level < 20){
 					levelXP *= 0.8f;
@@ -608,7 +608,7 @@ public class Game : MonoBehaviour {
 				}
 			}
             this.audioController.StopAllSounds();
-            this.menuController.ToLevelCompleteScreen(finishState);
+            this.menuController.ToLevelCompleteScreen(stars);
 		}
 	}
 	private void SpawnNextBossWave(){

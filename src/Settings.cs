@@ -17,7 +17,7 @@ public class Settings
 	public static long lastDailyReward;
 
 	// Statistics for the achievements and the glory screen.
-	public static int totalEnemyKills, totalCivilianKills, fireTruckKills, oiilTankerKills, boxesDestroyed;
+	public static int totalEnemyKills, totalCivilianKills, fireTruckKills, oilTankerKills, boxesDestroyed;
 	public static int bulletsFired, bulletsHit, totalGold, totalExp;
 	public static int levelsNoDamage, levelsWith100Acc, levelsWithoutShooting, grenadeOnlyLevels;
 	public static int[] dropsUsed;
@@ -253,7 +253,7 @@ public class Settings
 		totalEnemyKills = Int("totalEnemyKills", totalEnemyKills, 0);
 		totalCivilianKills = Int("totalCivilianKills", totalCivilianKills, 0);
 		fireTruckKills = Int("fireTruckKills", fireTruckKills, 0);
-		oiilTankerKills = Int("oiilTankerKills", oiilTankerKills, 0);
+		oilTankerKills = Int("oiilTankerKills", oilTankerKills, 0);
 		boxesDestroyed = Int("boxesDestroyed", boxesDestroyed, 0);
 		bulletsFired = Int("bulletsFired", bulletsFired, 0);
 		bulletsHit = Int("bulletsHit", bulletsHit, 0);

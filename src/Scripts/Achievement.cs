@@ -4,7 +4,7 @@ public class Achievement
 	public int ID;
 	public int Reward;
 	public int ShareReward;
-	public AchiemeventCompleteFunction IsComplete;
+	public AchievementCompleteFunction IsComplete;
 	public bool incremental;
 	public GetTrackingValueFunction GetTrackingValue;
 	public GetTrackingMaxFunction GetTrackingMax;

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using AVSharedScripts;
 
-public delegate bool	AchiemeventCompleteFunction();	// This is the delegate declaration.
+public delegate bool	AchievementCompleteFunction();	// This is the delegate declaration.
 public delegate int 	GetTrackingValueFunction();
 public delegate float 	GetTrackingMaxFunction();
 
@@ -25,8 +25,8 @@ public class AchievementChecker : MonoBehaviour
             // Increment the google ach.
 			if (achievements[i].incremental)
 			{
-				int diff = achievements[i].GetTrackingValue();
-				AVGooglePlayInterface.IncrementAchievement(achievements[i].androidID, diff - achievements[i].preValue, achievements[i].GetTrackingValue()/achievements[i].GetTrackingMax());
+				int currentValue = achievements[i].GetTrackingValue();
+				AVGooglePlayInterface.IncrementAchievement(achievements[i].androidID, currentValue - achievements[i].preValue, achievements[i].GetTrackingValue()/achievements[i].GetTrackingMax());
 
 				achievements[i].preValue = achievements[i].GetTrackingValue();
 			}
@@ -191,9 +191,9 @@ public class AchievementChecker : MonoBehaviour
             ID              = 6,
 			Reward          = 50,
             ShareReward     = 200,
-			IsComplete      = delegate () { return (Settings.oiilTankerKills >= 5); },
+			IsComplete      = delegate () { return (Settings.oilTankerKills >= 5); },
 			incremental     = true,
-            GetTrackingValue= delegate() { return Settings.oiilTankerKills; },
+            GetTrackingValue= delegate() { return Settings.oilTankerKills; },
             GetTrackingMax  = delegate() { return 5; },
 			iOSID			= "ACHIEVEMENT_ID_06",
 			androidID		= "ACHIEVEMENT_ID_06",

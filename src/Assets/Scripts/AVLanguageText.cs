@@ -34,15 +34,15 @@ public class AVLanguageText : MonoBehaviour {
 	}
 	
 	private static string currentLanguage;
-	private static Dictionary<string, Dictionary<eText, string>> dict1;
-	private static Dictionary<string, Dictionary<string, string>> dict2;
+	private static Dictionary<string, Dictionary<eText, string>> textsByLanguage;
+	private static Dictionary<string, Dictionary<string, string>> wordsByLanguage;
 	
 	public static string GetTranslation( string word ){
 		return GetTranslation(currentLanguage, word);
 	}
 	
 	public static string GetTranslation( string language, string word ){
-		return dict2[language][word.ToLower()];
+		return wordsByLanguage[language][word.ToLower()];
 	}
 	
 	public static string GetTranslationWithFormat( string word, params object[] values ){
@@ -51,12 +51,12 @@ public class AVLanguageText : MonoBehaviour {
 	
 	public static string GetTranslationWithFormat( string language, string word, params object[] values ){
 		Debug.Log(word);
-		return string.Format(dict2[language][word.ToLower()],values);
+		return string.Format(wordsByLanguage[language][word.ToLower()],values);
 	}
 	
 	public static bool SetLanguage( string language )
 	{
-		if(dict1.ContainsKey(language))
+		if(textsByLanguage.ContainsKey(language))
 		{
 			currentLanguage = language;
 			
@@ -71,11 +71,11 @@ public class AVLanguageText : MonoBehaviour {
 	
 	public static string[] getLanguages()
 	{
-		int length = dict1.Keys.Count;
+		int length = textsByLanguage.Keys.Count;
 			
 		string[] dictlanguages = new string[length];
 		int count = 0;
-		foreach(string type in dict1.Keys)
+		foreach(string type in textsByLanguage.Keys)
 		{
 			dictlanguages[count] = type;
 			count++;
@@ -89,7 +89,7 @@ public class AVLanguageText : MonoBehaviour {
 	}
 	
 	public static string GetTranslation( string language, eText word ){
-		return dict1[language][word];
+		return textsByLanguage[language][word];
 	}
 	
 	
@@ -107,7 +107,7 @@ public class AVLanguageText : MonoBehaviour {
 			if(currentLanguage.Equals("Portuguese"))
 				currentLanguage = "Portugese";
 			
-			if(!dict1.ContainsKey(currentLanguage))
+			if(!textsByLanguage.ContainsKey(currentLanguage))
 			{
 				currentLanguage = "English";
 			}
@@ -115,7 +115,7 @@ public class AVLanguageText : MonoBehaviour {
 		
 		try
 		{
-			textMesh.text = dict1[currentLanguage][currentText];
+			textMesh.text = textsByLanguage[currentLanguage][currentText];
 		}
 		catch(Exception e)
 		{
@@ -153,16 +153,16 @@ public class AVLanguageText : MonoBehaviour {
 		
 		Dictionary<string, eText> stringsToKeys = GetStringsToKeys();
 		
-		dict1 = new Dictionary<string, Dictionary<eText, string>>();
-		dict2 = new Dictionary<string, Dictionary<string, string>>();
+		textsByLanguage = new Dictionary<string, Dictionary<eText, string>>();
+		wordsByLanguage = new Dictionary<string, Dictionary<string, string>>();
 		
 		TextAsset bindata= Resources.Load("translations", typeof(TextAsset)) as TextAsset;
 		string data = bindata.text;
 		
 		string[] lines = data.Split(new string[] { "\r\n", "\n" , "\r"}, StringSplitOptions.None);
 		
-		Dictionary<eText, string>[] dict_translations = null;
-		Dictionary<string, string>[] dict_translations2 = null;
+		Dictionary<eText, string>[] textsByColumn = null;
+		Dictionary<string, string>[] wordsByColumn = null;
 		
 		for(int i=0 ; i<lines.Length ; i++)
 		{
@@ -172,23 +172,23 @@ public class AVLanguageText : MonoBehaviour {
 			{
 				if(cols[0].Equals("Key"))
 				{
-					dict_translations = new Dictionary<eText, string>[cols.Length];
-					dict_translations2 = new Dictionary<string, string>[cols.Length];
+					textsByColumn = new Dictionary<eText, string>[cols.Length];
+					wordsByColumn = new Dictionary<string, string>[cols.Length];
 					
 					for(int j=1 ; j<cols.Length ; j++)
 					{
-						Dictionary<eText, string> translations = new Dictionary<eText, string>();
-						Dictionary<string, string> translations2 = new Dictionary<string, string>();
+						Dictionary<eText, string> texts = new Dictionary<eText, string>();
+						Dictionary<string, string> words = new Dictionary<string, string>();
 						
 						
-						if(!dict1.ContainsKey(cols[j]))
-							dict1.Add(cols[j] , translations);
+						if(!textsByLanguage.ContainsKey(cols[j]))
+							textsByLanguage.Add(cols[j] , texts);
 						
-						if(!dict2.ContainsKey(cols[j]))
-							dict2.Add(cols[j] , translations2);
+						if(!wordsByLanguage.ContainsKey(cols[j]))
+							wordsByLanguage.Add(cols[j] , words);
 						
-						dict_translations[j] = translations;
-						dict_translations2[j] = translations2;
+						textsByColumn[j] = texts;
+						wordsByColumn[j] = words;
 					}
 				}
 				else
@@ -199,16 +199,16 @@ public class AVLanguageText : MonoBehaviour {
 					{
 						for(int j=1 ; j<cols.Length ; j++)
 						{
-							if(!dict_translations[j].ContainsKey(stringsToKeys[key]))
-								dict_translations[j].Add(stringsToKeys[key], cols[j]);
+							if(!textsByColumn[j].ContainsKey(stringsToKeys[key]))
+								textsByColumn[j].Add(stringsToKeys[key], cols[j]);
 						}	
 					}
 					else
 					{
 						for(int j=1 ; j<cols.Length ; j++)
 						{
-							if(!dict_translations2[j].ContainsKey(key.ToLower()))
-								dict_translations2[j].Add(key.ToLower(), cols[j]);
+							if(!wordsByColumn[j].ContainsKey(key.ToLower()))
+								wordsByColumn[j].Add(key.ToLower(), cols[j]);
 						}
 					}
 				}

@@ -120,7 +120,7 @@ public class AudioController : MonoBehaviour
 		}
 		else
 		{
-			PlayClipImmediatley(clipName);
+			PlayClipImmediately(clipName);
 		}
 	}
 	
@@ -129,7 +129,7 @@ public class AudioController : MonoBehaviour
 		audioPlayer.Stop();
 	}
 	
-	public void PlayClipImmediatley(ClipName clipName)
+	public void PlayClipImmediately(ClipName clipName)
 	{
 		audioPlayer.volume = vol;
 		audioPlayer.PlayOneShot (sounds[clipName], 1.0F);

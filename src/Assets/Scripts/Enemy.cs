@@ -139,14 +139,14 @@ public abstract class Enemy : Shootable {
 
 	public override void Shoot(float damage) {
 		if (health > 0 && OnScreen (cam)) {
-			bool wasTotal = false;
+			bool wasAboveHalfHealth = false;
 			if(health > maxHealth / 2.0f) {
-				wasTotal = true;
+				wasAboveHalfHealth = true;
 			}
 			health -= damage;
 
 			if(health <= 0) {
-				if(wasTotal) {
+				if(wasAboveHalfHealth) {
 					TriggerHalfDeath();
 				}
 				TriggerDeath();
@@ -174,7 +174,7 @@ public abstract class Enemy : Shootable {
 					audionController.PlayClip(AudioController.ClipName.smallExplosion);
 				}
 			}
-			else if(wasTotal && health <= maxHealth / 2.0f) {
+			else if(wasAboveHalfHealth && health <= maxHealth / 2.0f) {
 				TriggerHalfDeath();
 				healthBar.gameObject.SetActive(true);
 				healthBar.SetPercentage(health/maxHealth);

@@ -99,9 +99,9 @@ public class GunUpgradesTab : MonoBehaviour
         {
             int level = 0;
             float reloadTimeSec = ((Settings.clipSize[position][level] / Settings.gunRate[position]) * 1000f + Settings.gunReload[position][level])/1000f;//Seconds to reload
-            float numMaxReloadsPerSec = 60f/ reloadTimeSec;
-            float bulletsPerSec = numMaxReloadsPerSec * Settings.clipSize[position][level] * Settings.gunDamage[position][level];
-            float dmgPerSec = bulletsPerSec / 60f;
+            float reloadsPerMinute = 60f/ reloadTimeSec;
+            float damagePerMinute = reloadsPerMinute * Settings.clipSize[position][level] * Settings.gunDamage[position][level];
+            float dmgPerSec = damagePerMinute / 60f;
             damage.text =  AVLanguageText.GetTranslation("DPS:") + (int) dmgPerSec;
 
             fireRate.text =  AVLanguageText.GetTranslation("clip size:" )+  Settings.clipSize[position][level];
@@ -110,9 +110,9 @@ public class GunUpgradesTab : MonoBehaviour
         {
             int level = Settings.gunLevel[position];
             float reloadTimeSec = ((Settings.clipSize[position][level] / Settings.gunRate[position]) * 1000f + Settings.gunReload[position][level]) / 1000f;//Seconds to reload
-            float numMaxReloadsPerSec = 60f / reloadTimeSec;
-            float bulletsPerSec = numMaxReloadsPerSec * Settings.clipSize[position][level] * Settings.gunDamage[position][level];
-            float dmgPerSec = bulletsPerSec / 60f;
+            float reloadsPerMinute = 60f / reloadTimeSec;
+            float damagePerMinute = reloadsPerMinute * Settings.clipSize[position][level] * Settings.gunDamage[position][level];
+            float dmgPerSec = damagePerMinute / 60f;
             damage.text = AVLanguageText.GetTranslation("DPS:" )+ (int)dmgPerSec;
 
             fireRate.text = AVLanguageText.GetTranslation("clip size:" )+ Settings.clipSize[position][Settings.gunLevel[position]];

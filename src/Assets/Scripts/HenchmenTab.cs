@@ -92,10 +92,10 @@ public class HenchmenTab : MonoBehaviour
         achCheck.CheckAchievements();
     }
 
-    public void SetCurrentSelection(int position, HenchmenPanel gunPanel)
+    public void SetCurrentSelection(int position, HenchmenPanel henchmenPanel)
     {
         this.position = position;
-        currentPanel = gunPanel;
+        currentPanel = henchmenPanel;
         if (Settings.henchLevel[position] != -1)
         {
             if (position > 1)
@@ -103,7 +103,7 @@ public class HenchmenTab : MonoBehaviour
                 Settings.currentAirSupport = position - 2;
             }
         }
-        currentIcon.transform.parent = gunPanel.transform;
+        currentIcon.transform.parent = henchmenPanel.transform;
         currentIcon.transform.localPosition = new Vector3(-0.01710892f,-0.06843612f,-0.1f);
 
         UpdateInfo();

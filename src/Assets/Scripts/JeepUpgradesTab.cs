@@ -4,7 +4,7 @@ public class JeepUpgradesTab : MonoBehaviour
 {
 
 
-    AVLanguageText.eText[] gunNames = new AVLanguageText.eText[]{AVLanguageText.eText.SHIELD, AVLanguageText.eText.MACHINE_GUN, AVLanguageText.eText.CANNON, AVLanguageText.eText.FLAME_THROWER, AVLanguageText.eText.BIG_MACHINE_GUN,
+    AVLanguageText.eText[] turretNames = new AVLanguageText.eText[]{AVLanguageText.eText.SHIELD, AVLanguageText.eText.MACHINE_GUN, AVLanguageText.eText.CANNON, AVLanguageText.eText.FLAME_THROWER, AVLanguageText.eText.BIG_MACHINE_GUN,
 	AVLanguageText.eText.LAZER,AVLanguageText.eText.TESLA_COIL,AVLanguageText.eText.ROCKET_LAUNCHER,AVLanguageText.eText.MISSILES};
 
     private int position = 0;
@@ -107,10 +107,10 @@ public class JeepUpgradesTab : MonoBehaviour
         UpdateInfo();
     }
 
-    public void SetCurrentSelection(int position, JeepPanel gunPanel)
+    public void SetCurrentSelection(int position, JeepPanel jeepPanel)
     {
         this.position = position;
-        currentPanel = gunPanel;
+        currentPanel = jeepPanel;
         if (Settings.turretLevel[position] != -1)
         {
             if (position != 0)
@@ -119,7 +119,7 @@ public class JeepUpgradesTab : MonoBehaviour
             }
         }
 
-        currentIcon.transform.parent = gunPanel.transform;
+        currentIcon.transform.parent = jeepPanel.transform;
         currentIcon.transform.localPosition = new Vector3(-0.01710892f,-0.06843612f,-0.1f);
         UpdateInfo();
     }
@@ -132,7 +132,7 @@ public class JeepUpgradesTab : MonoBehaviour
 
     private void UpdateInfo()
     {
-        title.text = AVLanguageText.GetTranslation( gunNames[position]);
+        title.text = AVLanguageText.GetTranslation( turretNames[position]);
         if (position == 0)
         {
             damage.text = string.Empty;

@@ -88,7 +88,7 @@ public class ShopScreen : MonoBehaviour {
 		dropItemsBtn.UIItem.OnClick += DropItemsBtn;
 		
 		repairBtn.UIItem.OnClick += RepairClick;
-		repairKitBtn.UIItem.OnClick += IncHealthClick;
+		repairKitBtn.UIItem.OnClick += BuyRepairKitClick;
 		
 		repairBtnTxt.text = AVMathFunctions.NumberCoder(Settings.repairCost, " ");
 		repairBtnAmtTxt.text = AVMathFunctions.NumberCoder(Settings.repairAmount, " ");
@@ -113,7 +113,7 @@ public class ShopScreen : MonoBehaviour {
 		}
 	}
 	
-	void IncHealthClick () {
+	void BuyRepairKitClick () {
 		if(Settings.exp >= Settings.repairKitCost) {
 			Settings.exp -= Settings.repairKitCost;
 			Settings.repairKit += 1;

@@ -24,7 +24,7 @@ public class Tanker : Innocent
 
     public override void TriggerDeath()
     {
-        Settings.oiilTankerKills++;
+        Settings.oilTankerKills++;
 
         riding.gameObject.SetActive(false);
         explosion.gameObject.SetActive(true);

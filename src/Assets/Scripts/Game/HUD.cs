@@ -46,7 +46,7 @@ public class HUD : MonoBehaviour {
 	
 	}	
 
-	public void SetBossLoevel(bool bossLevel){
+	public void SetBossLevel(bool bossLevel){
 		progress.gameObject.SetActive (!bossLevel);
 		
 	}

@@ -16,10 +16,10 @@ public class Rocket : DropItem {
 
 	void OnEnable() {
 		rocket.transform.localPosition = positions [0];
-		StartCoroutine (MoveGrenade ());
+		StartCoroutine (MoveRocket ());
 	}
 	
-	IEnumerator MoveGrenade() {
+	IEnumerator MoveRocket() {
 		float time = 0;
 		while (time < 1) {
 			yield return new WaitForEndOfFrame();

@@ -53,12 +53,12 @@ public class DropItemsPanel : MonoBehaviour
 	void Update()
 	{
 		
-		bool b = false;
+		bool selected = false;
 		
 		if(Settings.currentDropItem ==position)
-			b = true;
+			selected = true;
 		
-		if(b)
+		if(selected)
 		{
 			back.SetSprite("shop-panel-selected");
 		}

@@ -62,16 +62,16 @@ public class FacebookInvite : MonoBehaviour
         }
 
         UpdatePositions(position, invitees, menuController);
-        InviteReward returnReward = invites[position];
-        Settings.dropCount[0] += returnReward.grenades;
-        Settings.dropCount[5] += returnReward.molotov;
-        Settings.money += returnReward.money;
-        Settings.dropCount[1] += returnReward.oil;
-        Settings.repairKit += returnReward.repairKit;
-        Settings.dropCount[6] += returnReward.rocket;
-        Settings.dropCount[4] += returnReward.smoke;
-        Settings.dropCount[3] += returnReward.spikes;
-        Settings.exp += returnReward.xp;
+        InviteReward reward = invites[position];
+        Settings.dropCount[0] += reward.grenades;
+        Settings.dropCount[5] += reward.molotov;
+        Settings.money += reward.money;
+        Settings.dropCount[1] += reward.oil;
+        Settings.repairKit += reward.repairKit;
+        Settings.dropCount[6] += reward.rocket;
+        Settings.dropCount[4] += reward.smoke;
+        Settings.dropCount[3] += reward.spikes;
+        Settings.exp += reward.xp;
 
 
 
@@ -149,42 +149,42 @@ public class FacebookInvite : MonoBehaviour
             }
         }
 
-        InviteReward returnReward = invites[position];
-        if (returnReward.money != 0)
+        InviteReward reward = invites[position];
+        if (reward.money != 0)
         {
-            rewardText.text = AVMathFunctions.NumberCoder(returnReward.money, " ");
+            rewardText.text = AVMathFunctions.NumberCoder(reward.money, " ");
         }
-        else if (returnReward.grenades != 0)
+        else if (reward.grenades != 0)
         {
-            rewardText.text = AVMathFunctions.NumberCoder(returnReward.grenades, " ");
+            rewardText.text = AVMathFunctions.NumberCoder(reward.grenades, " ");
         }
-        else if (returnReward.molotov != 0)
+        else if (reward.molotov != 0)
         {
-            rewardText.text = AVMathFunctions.NumberCoder(returnReward.molotov, " ");
+            rewardText.text = AVMathFunctions.NumberCoder(reward.molotov, " ");
         }
-        else if (returnReward.oil != 0)
+        else if (reward.oil != 0)
         {
-            rewardText.text = AVMathFunctions.NumberCoder(returnReward.oil, " ");
+            rewardText.text = AVMathFunctions.NumberCoder(reward.oil, " ");
         }
-        else if (returnReward.repairKit != 0)
+        else if (reward.repairKit != 0)
         {
-            rewardText.text = AVMathFunctions.NumberCoder(returnReward.repairKit, " ");
+            rewardText.text = AVMathFunctions.NumberCoder(reward.repairKit, " ");
         }
-        else if (returnReward.rocket != 0)
+        else if (reward.rocket != 0)
         {
-            rewardText.text = AVMathFunctions.NumberCoder(returnReward.rocket, " ");
+            rewardText.text = AVMathFunctions.NumberCoder(reward.rocket, " ");
         }
-        else if (returnReward.smoke != 0)
+        else if (reward.smoke != 0)
         {
-            rewardText.text = AVMathFunctions.NumberCoder(returnReward.smoke, " ");
+            rewardText.text = AVMathFunctions.NumberCoder(reward.smoke, " ");
         }
-        else if (returnReward.spikes != 0)
+        else if (reward.spikes != 0)
         {
-            rewardText.text = AVMathFunctions.NumberCoder(returnReward.spikes, " ");
+            rewardText.text = AVMathFunctions.NumberCoder(reward.spikes, " ");
         }
-        else if (returnReward.xp != 0)
+        else if (reward.xp != 0)
         {
-            rewardText.text = AVMathFunctions.NumberCoder(returnReward.xp, " ");
+            rewardText.text = AVMathFunctions.NumberCoder(reward.xp, " ");
         }
         else
         {
