@@ -788,8 +788,7 @@ public class Game : MonoBehaviour {
         Vector3 pixelPos =  new Vector3(position.x, position.y);
         Ray ray = menuCamera.ScreenPointToRay(pixelPos);
         RaycastHit hit = new RaycastHit();
-        float sizeOfAddition = 0;
-        sizeOfAddition = Screen.height / 7f;
+        float sizeOfAddition = Screen.height / 7f;
         if(!Physics.Raycast(ray, out hit, 1000)){
             pixelPos =  new Vector3(position.x, position.y + sizeOfAddition);
             ray = gameCamera.ScreenPointToRay(pixelPos);

@@ -27,7 +27,7 @@ public class AVLanguageText : MonoBehaviour {
 		get {
 			if (m_TextMesh == null) 
 			{
-				m_TextMesh = GetComponent<tk2dTextMesh>() as tk2dTextMesh;
+				m_TextMesh = GetComponent<tk2dTextMesh>();
 			}
 			return m_TextMesh;
 		}

@@ -8,7 +8,7 @@ public class AVTextSnapper : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		mesh = snapTo.GetComponent<MeshRenderer>() as MeshRenderer;
+		mesh = snapTo.GetComponent<MeshRenderer>();
 	}
 	
 	// Update is called once per frame

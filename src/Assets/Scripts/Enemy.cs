@@ -108,11 +108,10 @@ public abstract class Enemy : Shootable {
 	}
 	public float GetXInSeconds(float deltaTime) {
 		Vector3 old = transform.localPosition;
-		Vector3 transf = transform.localPosition;
-		transform.localPosition = new Vector3(transf.x + speed * deltaTime, transf.y, transf.z);
+		transform.localPosition = new Vector3(old.x + speed * deltaTime, old.y, old.z);
 		if(speed != 0) {
 			if(transform.localPosition.x > targetPosition) {
-				transform.localPosition = new Vector3(targetPosition, transf.y, transf.z);
+				transform.localPosition = new Vector3(targetPosition, old.y, old.z);
 			}
 		}
 		float ret = center.transform.position.x;

@@ -39,7 +39,7 @@ public class GreenBomber : Enemy {
 
 	void SpawnBomb() {
 		GameObject g = ((GameObject)Instantiate (bombPrefab));
-		Bomb b = (Bomb)g.GetComponent<Bomb>();
+		Bomb b = g.GetComponent<Bomb>();
 		b.transform.parent = transform.parent;
 		b.transform.position = new Vector3(center.transform.position.x, center.transform.position.y, center.transform.position.z + 0.01f);
 		b.Setup(game, center.transform.position, EnemyStats.damage[enemyID]);

@@ -115,14 +115,13 @@ public abstract class Innocent : Shootable
     {
         Vector3 v = base.transform.localPosition;
 
-        Vector3 v2 = base.transform.localPosition;
-        base.transform.localPosition = new Vector3(v2.x - speed * deltaTime, v2.y, v2.z);
+        base.transform.localPosition = new Vector3(v.x - speed * deltaTime, v.y, v.z);
 
         if (speed != 0)
         {
             if (base.transform.localPosition.x < targetPosition)
             {
-                base.transform.localPosition = new Vector3(targetPosition, v2.y, v2.z);
+                base.transform.localPosition = new Vector3(targetPosition, v.y, v.z);
             }
         }
 

@@ -66,7 +66,7 @@ public class SettingsSlider : MonoBehaviour
 			button.transform.localPosition = new Vector3(maxX, button.transform.localPosition.y, button.transform.localPosition.z);
 		}
 		
-		Value = (float) (button.transform.localPosition.x - minX) / (float) (maxX - minX);
+		Value = (button.transform.localPosition.x - minX) / (maxX - minX);
         if (OnValueChanged != null)
         {
             OnValueChanged();

@@ -87,7 +87,7 @@ public class Air3 : AirSupport
 			if(toNextShot < 0)
 			{
 				Shoot();
-				toNextShot = (float)(Settings.air3Interval);
+				toNextShot = Settings.air3Interval;
 			}
 		}
 	}

@@ -87,7 +87,7 @@ public class Air5 : AirSupport
 			if(toNextShot < 0)
 			{
 				Shoot();
-				toNextShot = (float)(Settings.air5Interval);
+				toNextShot = Settings.air5Interval;
 			}
 		}
 	}

@@ -319,7 +319,7 @@ public class HUD : MonoBehaviour {
 			heart.SetActive (true);
 			heartPulse.SetActive (false);
 		}
-		ammoTxt.text = ((((ammo+"")+"/")+maxAmmo)+"");
+		ammoTxt.text = ammo + "/" + maxAmmo;
 		
 		reloadWarning.SetActive (ammo == 0 && !showingUnlock && !repairScreen.activeSelf);
 		dropAmountText.text = Settings.currentDropItem == -1 ? "0" : "" + Settings.dropCount [Settings.currentDropItem];

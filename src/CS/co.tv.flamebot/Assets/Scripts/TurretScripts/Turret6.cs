@@ -20,8 +20,8 @@ public class Turret6 : Turret
 			bolt.transform.localRotation = Quaternion.Euler(new Vector3(0f,0f,angle));
 			
 			bolt.transform.localScale = new Vector3(1,1,1);
-			float boltLength = AVMathFunctions.DistanceBetweenPoints((Vector2)end.transform.position,(Vector2)transform.position);
-			float enemyDistance = AVMathFunctions.DistanceBetweenPoints((Vector2)e.center.transform.position,(Vector2)transform.position);
+			float boltLength = AVMathFunctions.DistanceBetweenPoints(end.transform.position,transform.position);
+			float enemyDistance = AVMathFunctions.DistanceBetweenPoints(e.center.transform.position,transform.position);
 			bolt.transform.localScale = new Vector3(enemyDistance/boltLength,1,1);
 			
 			e.Shoot(Settings.turretDamage[6][Settings.turretLevel[6]]*Time.deltaTime);
