@@ -7,15 +7,10 @@ public class Ambulance : Innocent
 
     public Animator backWheel, frontWheel;
 
-    public Ambulance()
-    : base()
-    {
-    }
-
     protected override void Initialize()
     {
         transform.localScale = new Vector3(1, 1, 1);
-        base.transform.localPosition = new Vector3(-1.5f - Random.Range(0, 100) / 100f, 0f, base.transform.localPosition.z);
+        transform.localPosition = new Vector3(-1.5f - Random.Range(0, 100) / 100f, 0f, transform.localPosition.z);
         route = Innocent.Route.GROUND;
 
         enemyID = 7;

@@ -2,7 +2,4 @@ using UnityEngine;
 
 public class FlameFire : MonoBehaviour
 {
-    public FlameFire()
-    {
-    }
 }

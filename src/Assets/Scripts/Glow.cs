@@ -10,10 +10,6 @@ public class Glow : MonoBehaviour
 
     public float speed = 1;
 
-    public Glow()
-    {
-    }
-
     private void Update()
     {
         Color c = s.color;

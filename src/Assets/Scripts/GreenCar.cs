@@ -7,15 +7,10 @@ public class GreenCar : Innocent
 
     public Animator backWheel, frontWheel;
 
-    public GreenCar()
-    : base()
-    {
-    }
-
     protected override void Initialize()
     {
         transform.localScale = new Vector3(1, 1, 1);
-        base.transform.localPosition = new Vector3(-1.5f - Random.Range(0, 100) / 100f, 0, base.transform.localPosition.z);
+        transform.localPosition = new Vector3(-1.5f - Random.Range(0, 100) / 100f, 0, transform.localPosition.z);
         route = Innocent.Route.GROUND;
         enemyID = 1;
     }

@@ -32,11 +32,6 @@ public abstract class Innocent : Shootable
 
     protected Route route;
 
-    protected Innocent()
-    {
-
-    }
-
     public override bool IsFinished()
     {
         return isFinished;
@@ -46,7 +41,7 @@ public abstract class Innocent : Shootable
     {
         Initialize();
 
-        base.transform.localPosition = new Vector3(startPos.x + 1.8f, 0f, base.transform.localPosition.z);
+        transform.localPosition = new Vector3(startPos.x + 1.8f, 0f, transform.localPosition.z);
     }
 
     public override void UpdateOil()
@@ -101,33 +96,33 @@ public abstract class Innocent : Shootable
 
     public float GetTargetX()
     {
-        Vector3 v = base.transform.localPosition;
-        base.transform.localPosition = new Vector3(targetPosition, base.transform.localPosition.y, base.transform.localPosition.z);
+        Vector3 v = transform.localPosition;
+        transform.localPosition = new Vector3(targetPosition, transform.localPosition.y, transform.localPosition.z);
 
-        float f = base.transform.position.x;
+        float f = transform.position.x;
 
-        base.transform.localPosition = v;
+        transform.localPosition = v;
 
         return f;
     }
 
     public float GetXInSeconds(float deltaTime)
     {
-        Vector3 v = base.transform.localPosition;
+        Vector3 v = transform.localPosition;
 
-        base.transform.localPosition = new Vector3(v.x - speed * deltaTime, v.y, v.z);
+        transform.localPosition = new Vector3(v.x - speed * deltaTime, v.y, v.z);
 
         if (speed != 0)
         {
-            if (base.transform.localPosition.x < targetPosition)
+            if (transform.localPosition.x < targetPosition)
             {
-                base.transform.localPosition = new Vector3(targetPosition, v.y, v.z);
+                transform.localPosition = new Vector3(targetPosition, v.y, v.z);
             }
         }
 
         float f = center.transform.position.x;
 
-        base.transform.localPosition = v;
+        transform.localPosition = v;
 
         return f;
     }
@@ -174,17 +169,17 @@ public abstract class Innocent : Shootable
     {
         if (health > 0 && !Game.IsPaused())
         {
-            Vector3 v = base.transform.localPosition;
+            Vector3 v = transform.localPosition;
 
             if (!stopped)
             {
-                if (base.transform.localPosition.x < targetPosition) // Stop when it gets here to give some space
+                if (transform.localPosition.x < targetPosition) // Stop when it gets here to give some space
                 {
                     stopped = true;
                 }
                 else
                 {
-                    base.transform.localPosition = new Vector3(v.x - speed * Time.deltaTime, v.y, v.z);
+                    transform.localPosition = new Vector3(v.x - speed * Time.deltaTime, v.y, v.z);
                 }
             }
             else if (stopped)

@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class InviteSelector : MonoBehaviour
 {
-    public InviteSelector()
-    {
-    }
-
     private void Start()
     {
     }

@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class LazerLazer : MonoBehaviour
 {
-    public LazerLazer()
-    {
-    }
-
     private void Start()
     {
     }

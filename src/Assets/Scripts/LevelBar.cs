@@ -4,10 +4,6 @@ public class LevelBar : MonoBehaviour
 {
    public tk2dSprite[] sprites;
 
-   public LevelBar()
-   {
-   }
-
    public void SetLevel(int level)
    {
       for (int i = 0; i < this.sprites.Length; i++)

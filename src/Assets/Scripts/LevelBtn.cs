@@ -15,10 +15,6 @@ public class LevelBtn : MonoBehaviour
 
     private bool locked = false;
 
-    public LevelBtn()
-    {
-    }
-
     public void SetMenuController(MenuController menu, int levelNum)
     {
         this.levelNum = levelNum;

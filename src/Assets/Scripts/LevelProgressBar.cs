@@ -8,10 +8,6 @@ public class LevelProgressBar : MonoBehaviour
 
     private float targ = -3.13f;
 
-    public LevelProgressBar()
-    {
-    }
-
     public void Reset()
     {
         targ = min;

@@ -8,15 +8,10 @@ public class MiniVan : Innocent
     public Animator backWheel, frontWheel;
 
 
-    public MiniVan()
-        : base()
-    {
-    }
-
     protected override void Initialize()
     {
         transform.localScale = new Vector3(0.9f, 0.9f, 1);
-        base.transform.localPosition = new Vector3(-1.5f - Random.Range(0, 100) / 100f, 0f, base.transform.localPosition.z);
+        transform.localPosition = new Vector3(-1.5f - Random.Range(0, 100) / 100f, 0f, transform.localPosition.z);
         route = Innocent.Route.GROUND;
         enemyID = 3;
     }

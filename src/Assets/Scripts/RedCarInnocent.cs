@@ -7,15 +7,10 @@ public class RedCarInnocent : Innocent
 
     public Animator backWheel, frontWheel;
 
-    public RedCarInnocent()
-    : base()
-    {
-    }
-
     protected override void Initialize()
     {
         transform.localScale = new Vector3(1.1f, 1.1f, 1);
-        base.transform.localPosition = new Vector3(-1.5f - Random.Range(0, 100) / 100f, 0f, base.transform.localPosition.z);
+        transform.localPosition = new Vector3(-1.5f - Random.Range(0, 100) / 100f, 0f, transform.localPosition.z);
         route = Innocent.Route.GROUND;
 
         enemyID = 5;

@@ -16,10 +16,6 @@ public class RepairKitPanel : MonoBehaviour
 
     private float time = 5;
 
-    public RepairKitPanel()
-    {
-    }
-
     private void Start()
     {
         useBtn.UIItem.OnClick += UseClick;

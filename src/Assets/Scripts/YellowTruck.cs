@@ -9,15 +9,10 @@ public class YellowTruck : Enemy
 
     public GameObject fWExplode, bWExplode;
 
-    public YellowTruck()
-        : base()
-    {
-    }
-
     protected override void Initialize()
     {
         transform.localScale = new Vector3(1f, 1f, 1f);
-        base.transform.localPosition = new Vector3(-1.5f - Random.Range(0, 100) / 100f, 0, base.transform.localPosition.z);
+        transform.localPosition = new Vector3(-1.5f - Random.Range(0, 100) / 100f, 0, transform.localPosition.z);
         route = Enemy.Route.GROUND;
 
         enemyID = 7;
