@@ -5,7 +5,7 @@ using E = AVLanguageText.eText;
 
 namespace Start
 {
-	// The objects of the scene, as the first commit's fields name them.
+	// The objects of the scene, named as the scripts' fields name them.
 	public partial class GameScene
 	{
 		void BuildMenu()

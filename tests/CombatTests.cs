@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-	// J4 play a level, J5 shoot and reload, J6 civilians, J7 box, J12 tutorial; then the rules they rest on.
+	// Playing a level, shooting and reloading, civilians, the box, the tutorial; then the rules they rest on.
 	public class CombatTests
 	{
 		const BindingFlags PRIVATE = BindingFlags.NonPublic | BindingFlags.Instance;
@@ -83,7 +83,7 @@ namespace Tests
 			}
 		}
 
-				// Issue 20: a touch held on the road fires at the gun's own rate (the shop's shots a second).
+		// A touch held on the road fires at the gun's own rate (the shop's shots a second).
 		[Fact]
 		public void AHeldTouchFiresAtTheGunsRate()
 		{
@@ -132,13 +132,13 @@ namespace Tests
 			}
 		}
 
-		// The reward is drawn when it appears: the generator set to k right before the shot picks it.
+		// The reward is drawn when it appears: the generator set to the seed right before the shot picks it.
 		[Theory]
 		[InlineData(0, "grenadeReward", 0, 1, 0)]
 		[InlineData(1, "coin200Reward", 200, 0, 0)]
 		[InlineData(7, "coin500Reward", 500, 0, 0)]
 		[InlineData(6, "repairReward", 0, 0, 1000)]
-		public void ShootingTheDroppedBoxGivesItsReward(int k, string reward, int money, int grenades, int health)
+		public void ShootingTheDroppedBoxGivesItsReward(int seed, string reward, int money, int grenades, int health)
 		{
 			using (Play p = Level(1, 2))
 			{
@@ -146,7 +146,7 @@ namespace Tests
 				p.Run("wait 0.5");
 				Settings.health = 3000;
 				int before = Settings.money, grenadesBefore = Settings.dropCount[0];
-				UnityEngine.Random.seed = k;
+				UnityEngine.Random.seed = seed;
 				p.ShootAt(p.scene.game.GetEnemies().OfType<Box>().Single());
 				p.Run("wait 0.1");
 				BoxReward shown = (BoxReward)Object.FindObjectsOfType(typeof(BoxReward)).Single();
@@ -164,7 +164,7 @@ namespace Tests
 			List<string> seen = new List<string>();
 			using (Play p = new Play())
 			{
-				// Issue 18: quitting during a hint (here the reload hint, then the civilian hint) starts the tutorial again
+				// Quitting during a hint (here the reload hint, then the civilian hint) starts the tutorial again
 				// on the retry, with none of the last try's hints and with its reload button.
 				p.StartLevel(1);
 				for (int i = 0; i < 8; i++) p.Run("wait 0.3", "touch 640 600");
@@ -254,7 +254,7 @@ namespace Tests
 			using (Play p = new Play())
 			{
 				Settings.level = level;
-				Bus bus = (Bus)Spawn(p.scene.game.innocentPrefabs[4].GetComponent<Bus>());
+				Bus bus = Spawn(p.scene.game.innocentPrefabs[4].GetComponent<Bus>());
 				bus.SetUp(p.scene.game, p.scene.game.innocentStartPos);
 				Assert.Equal(health, bus.health);
 				bus.Shoot(health - 1);

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-	// J14 boss levels, J15 level failed and the repair kit offer, J20 achievements (and Gun Nut), J22 rate, J23 more games.
+	// Boss levels, level failed and the repair kit offer, achievements (and Gun Nut), rate, more games.
 	public class EndingTests
 	{
 		// A player who has completed the levels before this one (and seen the drop item hint).

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-	// J8 drop items, J9 air support, J10 jeep turrets, defenders and shield, J11 pause: bought in the shop, used in level 2.
+	// Drop items, air support, jeep turrets, defenders and shield, pause: bought in the shop, used in level 2.
 	public class GearTests
 	{
 		// A player who has completed level 1 and has money and XP to spend, on the map.
@@ -118,7 +118,7 @@ namespace Tests
 			}
 		}
 
-		// Issue 31: with no drop item selected (-1) the level still sets up and plays; the drop button drops nothing.
+		// With no drop item selected (-1) the level still sets up and plays; the drop button drops nothing.
 		[Fact]
 		public void WithNoDropItemSelectedTheLevelPlaysAndTheDropButtonDropsNothing()
 		{
@@ -132,7 +132,7 @@ namespace Tests
 			}
 		}
 
-		// Issue 10: the support unlocked for XP is the one the next level calls (hench position p is support p - 2).
+		// The support unlocked for XP is the one the next level calls (hench position p is support p - 2).
 		[Theory]
 		[InlineData(3, "air1")]
 		[InlineData(4, "air2")]
@@ -162,7 +162,7 @@ namespace Tests
 				Buy(p, "henchmenBtn", "henchTab/hench7");
 				PlayLevel2(p);
 				p.Run("wait 1", "tap Menu/HUD/airBtn", "wait 0.5");
-				// Issue 31: while its sound plays, the music is down to half, whatever the frame rate.
+				// While its sound plays, the music is down to half, whatever the frame rate.
 				Assert.Equal(0.5f, p.scene.menu.audioController.gameBgm.volume, 2);
 				p.Run("wait 0.5");
 				Assert.False(p.Shown("Game/air4"));
@@ -177,7 +177,7 @@ namespace Tests
 			}
 		}
 
-		// Issue 7 for Turret1-4: the equipped turret hits the enemies with its damage at its interval, without a touch.
+		// The equipped turret hits the enemies with its damage at its interval, without a touch.
 		[Theory]
 		[InlineData(1)]
 		[InlineData(5)]
@@ -240,7 +240,7 @@ namespace Tests
 			}
 		}
 
-		// Issue 15: Air Support 4's bomb and a reload started before the pause wait it out.
+		// Air Support 4's bomb and a reload started before the pause wait it out.
 		[Fact]
 		public void PauseHoldsTheAirBombAndTheReloadUntilResumed()
 		{

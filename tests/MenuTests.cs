@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-	// The menu screens: shop (J16), purchase screen (J17), settings (J18), glory (J19), invites (J21).
+	// The menu screens: shop, purchase screen, settings, glory, invites.
 	public class MenuTests
 	{
 		const string Shop = "Menu/shop/";

@@ -14,7 +14,7 @@ namespace Tests
 				Assert.Contains("Menu/title/startBtn/label: Start Game", shown);
 				Assert.True(p.scene.menu.audioController.shopBgm.isPlaying);
 				Assert.Contains("[Notifications] at", p.console.ToString());
-				// Issue 31: a touch or a wait without its numbers answers with the commands.
+				// A touch or a wait without its numbers answers with the commands.
 				foreach (string line in new[] { "touch 5", "wait", "touch a b", "wait x" }) Assert.StartsWith("commands:", p.Run(line));
 			}
 		}
